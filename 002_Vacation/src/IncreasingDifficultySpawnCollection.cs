@@ -1,0 +1,23 @@
+namespace Vacation
+{
+    public class IncreasingDifficultySpawnCollection : RandomSpawnCollection
+    {
+        float percent;
+        
+        /// <summary>
+        /// Reads the stored base through the scale set in Update, so the setter still stores the
+        /// unscaled value.
+        /// </summary>
+        public override int SpawnDeltaBase { get { return (int)(base.SpawnDeltaBase * percent); } }
+        public override int SpawnDeltaVariance { get { return (int)(base.SpawnDeltaVariance * percent); } }
+        
+        public override PixelEngine.PixCollidableObject Update()
+        {
+            // Scales spawn spacing by distance: 1.0 at 0 m, 0.7 at 1000 m, 0.4 at 2000 m, and
+            // below 0.4 past that, shrinking toward zero and then negative, so gaps keep getting
+            // shorter.
+            percent = 0.4f + (1 - KarateGame.Instance.Meters / 2000f) * 0.6f;
+            return base.Update();
+        }
+    }
+}
