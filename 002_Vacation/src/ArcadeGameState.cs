@@ -138,6 +138,9 @@ namespace Vacation
            
             DialogButton quitButton = new DialogButton("ArcadeQuit" , "Back");
             buttonStack.Children.Add(quitButton);
+
+            leaderboardButton = new DialogButton("ArcadeButton2", "Leaderboards") { Visible = false };
+            buttonStack.Children.Add(leaderboardButton);
         }
 
         public override void Start()

@@ -2,7 +2,6 @@ using System.Text;
 using AdventureLib;
 using Microsoft.Xna.Framework;
 using PixelEngine;
-using PixelEngine.Progression;
 
 namespace Vacation {
    /// <summary>

@@ -399,9 +399,9 @@ namespace Vacation
                             startSeconds = 0.75f;
                         }
                     }
-                    else if (PixGameBase.InputManager.WasClicked("ArcadeButton2"))
+                    else if (PixGameBase.InputManager.WasClicked("ArcadeButton2") && leaderboardButton.Visible)
                     {
-
+                        PixGame.Instance.PushGameState("LeaderboardSelect", false);
                     }
                     else if (PixGameBase.InputManager.WasClicked("ArcadeQuit"))
                     {

@@ -353,7 +353,7 @@ namespace Vacation
 		private void CreateRooms()
 		{
 			AddRoom("Ocean", new Ocean("MainStreet", 0, 0));
-			AddRoom("Ocean-2", new MainStreetRoom("MainStreet", 0, 1));
+			AddRoom("Ocean-2", new MainStreetRoom("MainStreet", 0, 1, "Ocean-2"));
 			AddRoom("Pier", new Pier("MainStreet", 1, 0));
 			AddRoom("Pier-2", new Pier_2("MainStreet", 1, 1));
 			// Dad, his bobber and the fishing line exist only before act one. The line joins Dad

@@ -1,6 +1,5 @@
 using AdventureLib;
 using PixelEngine;
-using PixelEngine.Progression;
 
 namespace Vacation {
    public class NumberedDoor : LockableDoor {
