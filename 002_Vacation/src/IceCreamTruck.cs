@@ -16,7 +16,7 @@ namespace Vacation {
 		public IceCreamTruck() {
 			Instance = this;
 			var where = PixGame.Instance.GetImage("IceCreamTruck");
-			Animation = new PixAnimation( where, where.Width, where.Height );
+			Animation = new PixAnimation( where, where.Width / 2, where.Height );
 			Animation.AddSequence( "WalkLeft", new int[] { 0 } );
 			Animation.AddSequence( "WalkRight", new int[] { 1 } );
 			Depth = 0.35f;
