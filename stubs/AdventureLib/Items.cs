@@ -113,6 +113,7 @@ namespace AdventureLib
             item.Y = Y + ItemYOffset - item.Height;
             item.Depth = float.IsNaN(ItemDepth) ? Depth - 0.01f : ItemDepth;
             item.Gravity = 0;
+            item.FloorLevel = float.NaN;
             item.DX = 0;
             item.DY = 0;
 

@@ -103,17 +103,19 @@ namespace AdventureLib
             obj.AddedToRoom();
         }
 
-        /// <summary>Adds an object standing on floorY (its bottom edge there).</summary>
+        /// <summary>Adds an object standing on floorY (its bottom edge there; a moving object's
+        /// FloorLevel becomes floorY).</summary>
         public void AddObject(RoomObject obj, float floorY)
         {
             obj.Y = floorY - obj.Height;
             MovingRoomObject moving = obj as MovingRoomObject;
-            if (moving != null && float.IsNaN(moving.FloorLevel))
+            if (moving != null)
                 moving.FloorLevel = floorY;
             AddObject(obj);
         }
 
-        /// <summary>Takes an object out of the scene (RemovedFromGame runs) and clears its room.</summary>
+        /// <summary>Takes an object out of the scene (RemovedFromGame runs). Its Room stays set: callers
+        /// read it right after removing themselves (Cat.cs).</summary>
         public void RemoveObject(RoomObject obj)
         {
             if (obj == null)
@@ -121,7 +123,6 @@ namespace AdventureLib
             PixScene scene = obj.ContainingScene;
             if (scene != null)
                 scene.RemoveObject(obj);
-            obj.Room = null;
         }
 
         /// <summary>Runs each time the room becomes the current one.</summary>

@@ -154,7 +154,8 @@ namespace AdventureLib
             BounceSound = "Bounce";
         }
 
-        /// <summary>World Y of the floor it lands on (NaN until set; Room.AddObject(o, floorY) sets it).</summary>
+        /// <summary>World Y of the floor it lands on (Room.AddObject(o, floorY) sets it; while NaN a
+        /// falling object lands on its room's FloorFront).</summary>
         public float FloorLevel { get; set; }
         /// <summary>Share of the fall speed kept when bouncing (0: no bounce).</summary>
         public float Restitution { get; set; }

@@ -129,8 +129,9 @@ namespace AdventureLib
             x = Math.Max(scene.CameraX + margin, Math.Min(x, scene.CameraX + game.ScreenWidth - margin - w));
             y = Math.Max(scene.CameraY + margin, Math.Min(y, scene.CameraY + game.ScreenHeight - margin - h));
 
+            // The frame has the text's depth and is drawn first: equal depths keep their draw order.
             if (frame != null)
-                NinePatchDrawable.DrawNinePatch(scene, frame, x, y, w, h, corner, Text.Depth + 0.0005f, new PixColor(0.12f, 0.12f, 0.18f, 0.85f), false);
+                NinePatchDrawable.DrawNinePatch(scene, frame, x, y, w, h, corner, Text.Depth, new PixColor(0.12f, 0.12f, 0.18f, 0.85f), false);
             Text.SetScene(scene);
             Text.DrawAbsolute = false;
             Text.X = (float)Math.Round(x + pad);
