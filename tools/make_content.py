@@ -274,7 +274,7 @@ for _n, _w, _h in [
         ("HotDogCartOwner", 9, 17), ("DadInFrontOfHotel", 9, 19), ("MomInFrontOfHotel", 8, 17),
         ("BrotherInFrontOfHotel", 6, 9), ("MomInCar", 8, 9), ("IceCreamVendorDriving", 7, 9),
         ("CarLarge", 64, 24), ("StairsUp", 8, 24), ("StairsDown", 8, 12), ("HotDogUmbrella", 14, 14),
-        ("Umbrella", 12, 16), ("ParrotPerch", 4, 18), ("PizzaKetchup", 10, 10), ("PizzaMustard", 10, 10),
+        ("Umbrella", 12, 16), ("ParrotPerch", 4, 12), ("PizzaKetchup", 10, 10), ("PizzaMustard", 10, 10),
         ("MusicNote", 3, 4), ("Cloud1", 12, 12), ("Cloud2", 12, 12), ("DoorOpen", 12, 18),
         ("DoorNo1", 4, 7), ("DoorNo2", 4, 7), ("DoorNo3", 4, 7),
         # doors (exterior doors share DoorOpen's size, since a propped door swaps the images)
@@ -287,7 +287,7 @@ for _n, _w, _h in [
         ("ChairLeft", 5, 10), ("CafeTable", 12, 7), ("ChairRight", 5, 10), ("Crackers", 4, 2),
         ("GallerySign", 10, 5), ("LostAndFoundSign", 10, 4), ("HotelSign", 16, 6), ("HotDogCart", 20, 10),
         ("WindowSill", 12, 2), ("Balcony", 36, 8), ("KetchupBox", 4, 3), ("MustardBox", 4, 3),
-        ("IceCreamTruckSpeaker", 5, 4), ("Bench", 16, 9), ("IceCreamHolder", 4, 4), ("Trashcan", 8, 10),
+        ("IceCreamTruckSpeaker", 8, 4), ("Bench", 16, 9), ("IceCreamHolder", 4, 4), ("Trashcan", 8, 10),
         ("TackleBox", 8, 6), ("BaitBucket", 5, 5), ("Radio", 8, 5), ("Nail", 2, 2), ("FishingBobber", 3, 3),
         ("Kite", 7, 6), ("Raft", 17, 4), ("ChessPiece", 2, 3), ("BirdShit", 2, 2),
         ("UmbrellaShadow", 14, 2), ("BeachTowel", 14, 2),
@@ -301,7 +301,7 @@ for _n, _w, _h in [
         ("ChessGame", 10, 2), ("HotelDesk", 20, 9), ("CatCushion", 8, 2), ("BookshopCounter", 20, 9),
         ("ArtPainting1", 12, 10), ("ArtPainting2", 10, 12),
         # inventory items
-        ("BeachTowelItem", 4, 4), ("BedSheetRope", 3, 10), ("CrackerItem", 2, 2), ("Doorstop", 3, 2),
+        ("BeachTowelItem", 4, 4), ("BedSheetRope", 3, 12), ("CrackerItem", 2, 2), ("Doorstop", 3, 2),
         ("FishingLine", 3, 4), ("GumOnBench", 2, 1), ("GumItem", 2, 2), ("IceCreamCone", 2, 4),
         ("KetchupPacket", 2, 2), ("MustardPacket", 2, 2), ("KiteItem", 6, 6), ("Key", 3, 2),
         ("PizzaBoxAsItem", 10, 10), ("RaftItem", 4, 3), ("Sardine", 4, 2), ("SciFiBook", 3, 2),
