@@ -150,12 +150,6 @@ namespace PixelEngine
             return image;
         }
 
-        /// <summary>Registers (or replaces) an image under a name.</summary>
-        public void AddImage(string name, PixImage image)
-        {
-            images[name] = image;
-        }
-
         public bool HasImage(string name)
         {
             return name != null && images.ContainsKey(name);

@@ -58,23 +58,7 @@ namespace PixelEngine
     /// <summary>The engine's random source (the value of PixGameBase.Random). Next() is a float in [0,1).</summary>
     public class PixRandom
     {
-        private Random random;
-
-        public PixRandom()
-        {
-            random = new Random();
-        }
-
-        public PixRandom(int seed)
-        {
-            random = new Random(seed);
-        }
-
-        /// <summary>Reseeds the generator (tests use it for repeatable runs).</summary>
-        public void Seed(int seed)
-        {
-            random = new Random(seed);
-        }
+        private readonly Random random = new Random();
 
         /// <summary>A float in [0, 1).</summary>
         public float Next()

@@ -14,8 +14,8 @@
 //
 // A key press or click shorter than a frame still shows as held for one read.
 //
-// Tests replace the keyboard and mouse with GamePad.SetTestButtons and Touch.SetTestTouch. Without
-// an SDL window, and with no test value set, both report nothing pressed.
+// Tests replace the keyboard with GamePad.SetTestButtons. Without an SDL window, and with no test
+// value set, both report nothing pressed.
 
 using System;
 using System.Collections.Generic;
@@ -121,10 +121,6 @@ namespace Sce.PlayStation.Core.Input
 
     public static class Touch
     {
-        private static bool testSet;
-        private static bool testDown;
-        private static float testX, testY;
-
         /// <summary>
         /// The fingers on the screen now: one while the left mouse button is held over the
         /// window, none otherwise. Only device 0 exists.
@@ -134,13 +130,6 @@ namespace Sce.PlayStation.Core.Input
             List<TouchData> touches = new List<TouchData>();
             if (index != 0)
                 return touches;
-
-            if (testSet)
-            {
-                if (testDown)
-                    touches.Add(new TouchData() { ID = 0, X = testX, Y = testY });
-                return touches;
-            }
 
             if (!Sdl.VideoReady)
                 return touches;
@@ -155,27 +144,6 @@ namespace Sce.PlayStation.Core.Input
             else if (pressed)
                 touches.Add(new TouchData() { ID = 0, X = pressX, Y = pressY });
             return touches;
-        }
-
-        /// <summary>
-        /// For tests: while set, GetData reports one finger at (x, y) when down is true and none
-        /// when it is false, instead of reading the mouse.
-        /// </summary>
-        public static void SetTestTouch(bool down, float x, float y)
-        {
-            testSet = true;
-            testDown = down;
-            testX = x;
-            testY = y;
-        }
-
-        /// <summary>
-        /// For tests: go back to reading the mouse.
-        /// </summary>
-        public static void ClearTestTouch()
-        {
-            testSet = false;
-            testDown = false;
         }
     }
 }
