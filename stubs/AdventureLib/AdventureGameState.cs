@@ -36,7 +36,7 @@ namespace AdventureLib
         protected Dock mainDock;
 
         public AdventureGameState()
-            : base(PixGame.Instance.HasImage("MenuNinePatch") ? PixGame.Instance.GetImage("MenuNinePatch") : null)
+            : base(PixGame.Instance.FindImage("MenuNinePatch"))
         {
             instance = this;
             UpdateWhenPaused = false;

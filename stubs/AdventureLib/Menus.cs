@@ -29,7 +29,7 @@ namespace AdventureLib
             this.items = items ?? new List<GameMenuItem>();
             this.cancelAction = cancelAction;
             PixGame game = PixGame.Instance;
-            frame = game.HasImage("MenuNinePatch") ? game.GetImage("MenuNinePatch") : null;
+            frame = game.FindImage("MenuNinePatch");
         }
 
         public int SelectedIndex { get; set; }
@@ -146,7 +146,7 @@ namespace AdventureLib
         private readonly GameMenu menu;
 
         public PauseMenuState(List<GameMenuItem> extraItems, bool showStartOver)
-            : base(PixGame.Instance.HasImage("MenuNinePatch") ? PixGame.Instance.GetImage("MenuNinePatch") : null)
+            : base(PixGame.Instance.FindImage("MenuNinePatch"))
         {
             UpdateWhenPaused = true;
             DrawScene = true;
@@ -388,11 +388,7 @@ namespace AdventureLib
 
         protected override void DrawContent()
         {
-            if (Image == null || Image.Width == 0 || Image.Height == 0)
-                return;
-            PixColor color = Held ? PixColor.White : new PixColor(1f, 1f, 1f, UnpressedAlpha);
-            DrawImage(Image, Bounds.X, Bounds.Y, new Rectangle(0, 0, Image.Width, Image.Height), color,
-                Bounds.Width / (float)Image.Width, Bounds.Height / (float)Image.Height);
+            DrawImage(Image, Bounds, Held ? PixColor.White : new PixColor(1f, 1f, 1f, UnpressedAlpha));
         }
     }
 }

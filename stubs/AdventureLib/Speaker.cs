@@ -117,7 +117,7 @@ namespace AdventureLib
         {
             PixGame game = PixGame.Instance;
             int scale = Math.Max(1, PixGame.PixelScale);
-            PixImage frame = game.HasImage("SpeechBubble") ? game.GetImage("SpeechBubble") : null;
+            PixImage frame = game.FindImage("SpeechBubble");
             int corner = frame != null ? frame.Width / 3 : 0;
             float pad = corner + scale;
             float w = Text.Width + 2 * pad;

@@ -181,7 +181,8 @@ namespace PixelEngine
             DrawNinePatch(target, image, X, Y, width, height, corner, Depth, Color, DrawAbsolute);
         }
 
-        /// <summary>Draws a nine-patch image into a scene (world space, or screen space when absolute).</summary>
+        /// <summary>Draws a nine-patch image into a scene (world space, or screen space when absolute), or
+        /// without a scene at screen (x, y) through PixGame.DrawImageScreen.</summary>
         public static void DrawNinePatch(PixScene target, PixImage img, float x, float y, float w, float h, int corner, float depth, PixColor color, bool absolute)
         {
             int iw = img.Width, ih = img.Height;
@@ -205,7 +206,10 @@ namespace PixelEngine
                 {
                     if (ws[col] <= 0 || hs[row] <= 0 || sws[col] <= 0 || shs[row] <= 0) continue;
                     Rectangle src = new Rectangle(sxs[col], sys[row], sws[col], shs[row]);
-                    target.DrawImageStretched(img, xs[col], ys[row], ws[col], hs[row], depth, src, color, absolute);
+                    if (target != null)
+                        target.DrawImageStretched(img, xs[col], ys[row], ws[col], hs[row], depth, src, color, absolute);
+                    else
+                        PixGame.Instance.DrawImageScreen(img, xs[col], ys[row], src, color, ws[col] / src.Width, hs[row] / src.Height, depth);
                 }
             }
         }

@@ -19,9 +19,6 @@ namespace PixelEngine
         public string Name;
         /// <summary>Row-major texels of the image (Width*Height); null unless loaded readable.</summary>
         public Color[] Pixels;
-        /// <summary>Frame size from the manifest (0 when the image is not a strip); informational.</summary>
-        public int FrameWidth;
-        public int FrameHeight;
 
         public PixImage(Texture2D texture, string name)
         {
@@ -127,12 +124,7 @@ namespace PixelEngine
             if (manifest == null) throw new ArgumentNullException("manifest", "PixelEngine: LoadImageManifest got no manifest");
             string folder = DefaultImagePath ?? manifest.SourceFolder ?? "";
             foreach (ImageManifestEntry entry in manifest.Images)
-            {
-                PixImage image = LoadImageFile(entry.Name, Path.Combine(folder.Replace('\\', '/'), entry.File.Replace('\\', '/')), RequireReadableImages);
-                image.FrameWidth = entry.FrameWidth;
-                image.FrameHeight = entry.FrameHeight;
-                images[entry.Name] = image;
-            }
+                images[entry.Name] = LoadImageFile(entry.Name, Path.Combine(folder.Replace('\\', '/'), entry.File.Replace('\\', '/')), RequireReadableImages);
         }
 
         /// <summary>Loads one PNG (content path) as a PixImage without registering it.</summary>
@@ -150,15 +142,17 @@ namespace PixelEngine
             return image;
         }
 
-        public bool HasImage(string name)
+        /// <summary>The image loaded under name, or null when there is none (for the engine's optional images).</summary>
+        public PixImage FindImage(string name)
         {
-            return name != null && images.ContainsKey(name);
+            PixImage image;
+            return name != null && images.TryGetValue(name, out image) ? image : null;
         }
 
         public PixImage GetImage(string name)
         {
-            PixImage image;
-            if (name != null && images.TryGetValue(name, out image)) return image;
+            PixImage image = FindImage(name);
+            if (image != null) return image;
             throw new KeyNotFoundException("PixelEngine: no image named '" + name + "' has been loaded (is it in an ImageManifest.xml?)");
         }
 

@@ -247,19 +247,22 @@ namespace PixelEngine
         public string GetInputLabel(string name)
         {
             GamePadButtons buttons = mappings[Resolve(name)];
-            GamePadButtons[] order =
+            for (int i = 0; i < LabelOrder.Length; i++)
             {
-                GamePadButtons.Cross, GamePadButtons.Circle, GamePadButtons.Square, GamePadButtons.Triangle,
-                GamePadButtons.Start, GamePadButtons.Select, GamePadButtons.L, GamePadButtons.R,
-                GamePadButtons.Up, GamePadButtons.Down, GamePadButtons.Left, GamePadButtons.Right,
-            };
-            string[] labels = { "Z", "X", "A", "S", "Esc", "Tab", "Q", "W", "Up", "Down", "Left", "Right" };
-            for (int i = 0; i < order.Length; i++)
-            {
-                if ((buttons & order[i]) != 0)
-                    return labels[i];
+                if ((buttons & LabelOrder[i]) != 0)
+                    return Labels[i];
             }
             return "";
         }
+
+        // The buttons in the order GetInputLabel prefers them, and their keys' labels (on-screen
+        // buttons ask every frame).
+        private static readonly GamePadButtons[] LabelOrder =
+        {
+            GamePadButtons.Cross, GamePadButtons.Circle, GamePadButtons.Square, GamePadButtons.Triangle,
+            GamePadButtons.Start, GamePadButtons.Select, GamePadButtons.L, GamePadButtons.R,
+            GamePadButtons.Up, GamePadButtons.Down, GamePadButtons.Left, GamePadButtons.Right,
+        };
+        private static readonly string[] Labels = { "Z", "X", "A", "S", "Esc", "Tab", "Q", "W", "Up", "Down", "Left", "Right" };
     }
 }

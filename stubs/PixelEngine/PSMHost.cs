@@ -33,13 +33,6 @@ namespace PixelEngine
         /// <summary>The hosted game (after StartGame).</summary>
         public PixGame Game { get { return game; } }
 
-        /// <summary>The MonoGame game that owns the window and device (after StartGame).</summary>
-        public Microsoft.Xna.Framework.Game MonoGame { get { return host; } }
-
-        /// <summary>When set, every Update() simulates this many seconds instead of the real time elapsed
-        /// (tests use it to run frames with a fixed step).</summary>
-        public float? FixedStepSeconds { get; set; }
-
         /// <summary>Fills the game size for an internal width from the screen's aspect (960 gives 960x544).</summary>
         public void SetScreenScale(int internalWidth, ref int gameWidth, ref int gameHeight)
         {
@@ -84,19 +77,11 @@ namespace PixelEngine
         }
 
         /// <summary>One frame: the game's update (input, states) with the seconds elapsed since the last
-        /// frame (at most MaxStepSeconds, or FixedStepSeconds when set), then its drawing, presented.</summary>
+        /// frame (at most MaxStepSeconds), then its drawing, presented.</summary>
         public void Update()
         {
-            float seconds;
-            if (FixedStepSeconds.HasValue)
-            {
-                seconds = FixedStepSeconds.Value;
-            }
-            else
-            {
-                seconds = (float)clock.Elapsed.TotalSeconds;
-                if (seconds > MaxStepSeconds) seconds = MaxStepSeconds;
-            }
+            float seconds = (float)clock.Elapsed.TotalSeconds;
+            if (seconds > MaxStepSeconds) seconds = MaxStepSeconds;
             clock.Restart();
             Update(seconds);
         }

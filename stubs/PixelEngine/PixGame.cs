@@ -105,20 +105,21 @@ namespace PixelEngine
         }
 
         /// <summary>One tick: input, then the state stack (top state's HandleInput, running states' Update),
-        /// scenes owned by no state, then the user interface layout.</summary>
+        /// then scenes owned by no state.</summary>
         public virtual void Update(float secondsElapsed)
         {
             if (InputManager != null) InputManager.Update(secondsElapsed);
             TotalSecondsElapsed += secondsElapsed;
             UpdateGameStates(secondsElapsed);
             UpdateUnownedScenes(secondsElapsed);
-            if (UserInterface != null) UserInterface.Update();
         }
 
-        /// <summary>Draws the scene stack bottom to top, then each state's DrawImages bottom to top. The
-        /// drawing is collected and put on screen by PresentDraws (PSMHost calls it after DrawImages).</summary>
+        /// <summary>Lays out the user interface (when asked for), then draws the scene stack bottom to top
+        /// and each state's DrawImages bottom to top. The drawing is collected and put on screen by
+        /// PresentDraws (PSMHost calls it after DrawImages).</summary>
         public virtual void DrawImages()
         {
+            UserInterface.Update();
             foreach (PixScene s in Scenes) s.Draw();
             foreach (StateEntry e in stateStack.ToArray()) e.State.DrawImages();
         }

@@ -22,9 +22,8 @@ namespace PixelEngine
 
         public float CameraX { get; set; }
         public float CameraY { get; set; }
-        /// <summary>Camera drift in px/s, applied each Update.</summary>
+        /// <summary>Horizontal camera drift in px/s, applied each Update.</summary>
         public float CameraDX { get; set; }
-        public float CameraDY { get; set; }
 
         /// <summary>Screen-space clip rectangle, used while ScissorEnabled is set.</summary>
         public Rectangle ScissorRectangle { get; set; }
@@ -150,7 +149,6 @@ namespace PixelEngine
         public virtual void Update(float secondsElapsed)
         {
             CameraX += CameraDX * secondsElapsed;
-            CameraY += CameraDY * secondsElapsed;
             foreach (PixObject o in objects.ToArray())
             {
                 if (o.containingScene != this) continue;

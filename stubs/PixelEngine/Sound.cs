@@ -54,7 +54,6 @@ namespace PixelEngine
         /// </summary>
         public void Stop()
         {
-            Stopped = true;
             if (instance == null)
                 return;
             try
@@ -68,11 +67,6 @@ namespace PixelEngine
             }
             instance = null;
         }
-
-        /// <summary>
-        /// Whether Stop was called.
-        /// </summary>
-        public bool Stopped { get; private set; }
     }
 
     /// <summary>

@@ -8,8 +8,8 @@
 // children one after another (in list order) and aligns each across the stack. A container
 // without a requested size is as big as its children. Hidden elements take no room, get no input
 // and aren't drawn. A state's root element fills the screen. Layout is computed by
-// PixGame.UserInterface when its NeedLayoutUpdate is set (and when a UI state starts, a popup
-// opens, a TextBlock's text changes size or the screen size changes).
+// PixGame.UserInterface before a frame is drawn, when its NeedLayoutUpdate is set (as it is when
+// a UI state starts, a popup opens or a TextBlock's text changes size).
 //
 // Drawing is in screen pixels through PixGame.DrawImageScreen, children after (over) their
 // parents and earlier siblings.
@@ -41,8 +41,6 @@ namespace PixelEngine
     /// </summary>
     public class UserInterfaceManager
     {
-        private Point laidOutScreen;
-
         /// <summary>
         /// Set after changing an element's Visible, Children or size: the next Update lays the
         /// interface out again.
@@ -51,25 +49,22 @@ namespace PixelEngine
 
         /// <summary>
         /// Lays out every active UI state's elements (and popups) over the screen when a layout
-        /// was asked for or the screen size changed. PixGame.Update calls it after the states'
-        /// updates.
+        /// was asked for. PixGame.DrawImages calls it before anything is drawn, so that what the
+        /// frame's updates changed (also after PixGame.Update's own work) is laid out in time.
         /// </summary>
         public void Update()
         {
             PixGame game = PixGame.Instance;
-            if (game == null)
-                return;
-            Point screen = new Point(game.ScreenWidth, game.ScreenHeight);
-            if (!NeedLayoutUpdate && screen == laidOutScreen)
+            if (game == null || !NeedLayoutUpdate)
                 return;
 
             NeedLayoutUpdate = false;
-            laidOutScreen = screen;
+            Rectangle screen = new Rectangle(0, 0, game.ScreenWidth, game.ScreenHeight);
             foreach (GameState state in game.ActiveGameStates)
             {
                 UIGameState uiState = state as UIGameState;
                 if (uiState != null)
-                    uiState.LayoutUserInterface(new Rectangle(0, 0, screen.X, screen.Y));
+                    uiState.LayoutUserInterface(screen);
             }
         }
 
@@ -164,47 +159,35 @@ namespace PixelEngine
         {
             int w = DesiredSize.X - 2 * HorizontalPadding;
             int h = DesiredSize.Y - 2 * VerticalPadding;
-            int x, y;
-
             EHorizontalAlignment horizontal = fill ? EHorizontalAlignment.Stretch : HorizontalAlignment;
-            switch (horizontal)
-            {
-                case EHorizontalAlignment.Right:
-                    x = slot.Right - HorizontalPadding - w;
-                    break;
-                case EHorizontalAlignment.Center:
-                    x = slot.X + (slot.Width - w) / 2;
-                    break;
-                case EHorizontalAlignment.Stretch:
-                    x = slot.X + HorizontalPadding;
-                    w = Math.Max(0, slot.Width - 2 * HorizontalPadding);
-                    break;
-                default:
-                    x = slot.X + HorizontalPadding;
-                    break;
-            }
-
             EVerticalAlignment vertical = fill ? EVerticalAlignment.Stretch : VerticalAlignment;
-            switch (vertical)
-            {
-                case EVerticalAlignment.Bottom:
-                    y = slot.Bottom - VerticalPadding - h;
-                    break;
-                case EVerticalAlignment.Center:
-                    y = slot.Y + (slot.Height - h) / 2;
-                    break;
-                case EVerticalAlignment.Stretch:
-                    y = slot.Y + VerticalPadding;
-                    h = Math.Max(0, slot.Height - 2 * VerticalPadding);
-                    break;
-                default:
-                    y = slot.Y + VerticalPadding;
-                    break;
-            }
+            int x = Place(slot.X, slot.Width, HorizontalPadding, horizontal == EHorizontalAlignment.Center,
+                horizontal == EHorizontalAlignment.Right, horizontal == EHorizontalAlignment.Stretch, ref w);
+            int y = Place(slot.Y, slot.Height, VerticalPadding, vertical == EVerticalAlignment.Center,
+                vertical == EVerticalAlignment.Bottom, vertical == EVerticalAlignment.Stretch, ref h);
 
             Bounds = new Rectangle(x, y, w, h);
             if (Visible)
                 ArrangeContent();
+        }
+
+        /// <summary>
+        /// Where along one axis of a slot an element of the given length starts: at the slot's
+        /// start (after the padding), centred, at its end (before the padding) or, stretched, over
+        /// the whole slot less the padding (which sets length).
+        /// </summary>
+        private static int Place(int slotStart, int slotLength, int padding, bool center, bool end, bool stretch, ref int length)
+        {
+            if (stretch)
+            {
+                length = Math.Max(0, slotLength - 2 * padding);
+                return slotStart + padding;
+            }
+            if (center)
+                return slotStart + (slotLength - length) / 2;
+            if (end)
+                return slotStart + slotLength - padding - length;
+            return slotStart + padding;
         }
 
         /// <summary>
@@ -264,6 +247,17 @@ namespace PixelEngine
         }
 
         /// <summary>
+        /// Draws a whole image stretched over dest (nothing for an empty image).
+        /// </summary>
+        protected static void DrawImage(PixImage image, Rectangle dest, PixColor color)
+        {
+            if (image == null || image.Width == 0 || image.Height == 0)
+                return;
+            DrawImage(image, dest.X, dest.Y, new Rectangle(0, 0, image.Width, image.Height), color,
+                dest.Width / (float)image.Width, dest.Height / (float)image.Height);
+        }
+
+        /// <summary>
         /// Draws an image as a nine-patch over dest: square corners a third of the image's width,
         /// edges and centre stretched. Corners shrink when dest is too small for them.
         /// </summary>
@@ -271,36 +265,7 @@ namespace PixelEngine
         {
             if (image == null || dest.Width <= 0 || dest.Height <= 0)
                 return;
-            int corner = image.Width / 3;
-            int iw = image.Width, ih = image.Height;
-            int cw = Math.Min(corner, dest.Width / 2), ch = Math.Min(corner, dest.Height / 2);
-
-            int[] xs = { dest.X, dest.X + cw, dest.Right - cw };
-            int[] ws = { cw, dest.Width - 2 * cw, cw };
-            int[] ys = { dest.Y, dest.Y + ch, dest.Bottom - ch };
-            int[] hs = { ch, dest.Height - 2 * ch, ch };
-            int[] sxs = { 0, corner, iw - corner };
-            int[] sws = { corner, Math.Max(1, iw - 2 * corner), corner };
-            int[] sys = { 0, corner, ih - corner };
-            int[] shs = { corner, Math.Max(1, ih - 2 * corner), corner };
-            if (corner == 0)
-            {
-                sws[1] = iw;
-                shs[1] = ih;
-                sxs[1] = 0;
-                sys[1] = 0;
-            }
-
-            for (int row = 0; row < 3; row++)
-            {
-                for (int col = 0; col < 3; col++)
-                {
-                    if (ws[col] <= 0 || hs[row] <= 0 || sws[col] <= 0 || shs[row] <= 0)
-                        continue;
-                    Rectangle src = new Rectangle(sxs[col], sys[row], sws[col], shs[row]);
-                    DrawImage(image, xs[col], ys[row], src, color, ws[col] / (float)sws[col], hs[row] / (float)shs[row]);
-                }
-            }
+            NinePatchDrawable.DrawNinePatch(null, image, dest.X, dest.Y, dest.Width, dest.Height, image.Width / 3, UIDepth, color, false);
         }
 
         /// <summary>
@@ -544,10 +509,7 @@ namespace PixelEngine
 
         protected override void DrawContent()
         {
-            if (Image.Width == 0 || Image.Height == 0)
-                return;
-            DrawImage(Image, Bounds.X, Bounds.Y, new Rectangle(0, 0, Image.Width, Image.Height), Color,
-                Bounds.Width / (float)Image.Width, Bounds.Height / (float)Image.Height);
+            DrawImage(Image, Bounds, Color);
         }
     }
 
@@ -588,7 +550,7 @@ namespace PixelEngine
         private int pressedFrame = -1;
 
         public TouchButton(string buttonName)
-            : this(buttonName, PixGame.Instance.HasImage("TouchButton") ? PixGame.Instance.GetImage("TouchButton") : null)
+            : this(buttonName, PixGame.Instance.FindImage("TouchButton"))
         {
         }
 
@@ -650,11 +612,7 @@ namespace PixelEngine
 
         protected override void DrawContent()
         {
-            if (Image == null || Image.Width == 0 || Image.Height == 0)
-                return;
-            PixColor color = Pressed ? PixColor.White : new PixColor(1f, 1f, 1f, 0.5f);
-            DrawImage(Image, Bounds.X, Bounds.Y, new Rectangle(0, 0, Image.Width, Image.Height), color,
-                Bounds.Width / (float)Image.Width, Bounds.Height / (float)Image.Height);
+            DrawImage(Image, Bounds, Pressed ? PixColor.White : new PixColor(1f, 1f, 1f, 0.5f));
         }
     }
 
@@ -667,7 +625,7 @@ namespace PixelEngine
         private string text;
 
         public DialogButton(string buttonName, string text)
-            : base(buttonName, PixGame.Instance.HasImage("ButtonNinePatch") ? PixGame.Instance.GetImage("ButtonNinePatch") : null)
+            : base(buttonName, PixGame.Instance.FindImage("ButtonNinePatch"))
         {
             this.text = text ?? "";
         }

@@ -25,7 +25,6 @@ namespace PixelEngine
     public class UIGameState : GameState
     {
         private UIElement element;
-        private UIElement laidOut;
 
         public UIGameState()
         {
@@ -64,26 +63,17 @@ namespace PixelEngine
         /// </summary>
         internal virtual void LayoutUserInterface(Rectangle screen)
         {
-            laidOut = element;
             if (element != null)
                 element.Layout(screen, true);
-        }
-
-        private Rectangle Screen
-        {
-            get { return new Rectangle(0, 0, PixGame.Instance.ScreenWidth, PixGame.Instance.ScreenHeight); }
         }
 
         public override void DrawImages()
         {
             base.DrawImages();
             PixGame game = PixGame.Instance;
-            if (element != laidOut)
-                LayoutUserInterface(Screen);
-
             game.BeginDraw();
             if (!DrawScene)
-                game.DrawImageScreen(game.SingleWhitePixelImage, 0, 0, Screen, game.BackgroundColor, 1f, 1f, 1f);
+                game.DrawImageScreen(game.SingleWhitePixelImage, 0, 0, new Rectangle(0, 0, game.ScreenWidth, game.ScreenHeight), game.BackgroundColor, 1f, 1f, 1f);
             if (element != null)
                 element.Draw();
             game.EndDraw();
@@ -125,7 +115,6 @@ namespace PixelEngine
         private readonly PixImage popupNinePatch;
         private readonly Queue<Popup> waiting = new Queue<Popup>();
         private Popup current;
-        private Popup laidOutPopup;
 
         public PopupGameState(PixImage popupNinePatch)
         {
@@ -267,7 +256,6 @@ namespace PixelEngine
         internal override void LayoutUserInterface(Rectangle screen)
         {
             base.LayoutUserInterface(screen);
-            laidOutPopup = current;
             if (current != null)
                 current.Root.Layout(screen, false);
         }
@@ -279,12 +267,8 @@ namespace PixelEngine
                 return;
 
             PixGame game = PixGame.Instance;
-            Rectangle screen = new Rectangle(0, 0, game.ScreenWidth, game.ScreenHeight);
-            if (current != laidOutPopup)
-                LayoutUserInterface(screen);
-
             game.BeginDraw();
-            game.DrawImageScreen(game.SingleWhitePixelImage, 0, 0, screen, new PixColor(0f, 0f, 0f, 0.4f), 1f, 1f, 1f);
+            game.DrawImageScreen(game.SingleWhitePixelImage, 0, 0, new Rectangle(0, 0, game.ScreenWidth, game.ScreenHeight), new PixColor(0f, 0f, 0f, 0.4f), 1f, 1f, 1f);
             current.Root.Draw();
             game.EndDraw();
         }
@@ -347,9 +331,9 @@ namespace PixelEngine
         {
             base.DrawImages();
             PixGame game = PixGame.Instance;
-            if (!game.HasImage("NostaticLogo"))
+            PixImage logo = game.FindImage("NostaticLogo");
+            if (logo == null)
                 return;
-            PixImage logo = game.GetImage("NostaticLogo");
 
             // The logo at the pixel scale, or smaller if that would not fit the screen.
             int scale = pixelScale;
