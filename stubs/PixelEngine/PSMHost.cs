@@ -1,8 +1,6 @@
 // Part of the replacement of the maker's PixelEngine library, written from the game's callers.
 using System;
 using System.Diagnostics;
-using System.Reflection;
-using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -62,7 +60,7 @@ namespace PixelEngine
 
             try
             {
-                SDL_ShowWindow(host.Window.Handle);
+                Sce.PlayStation.Core.Sdl.SDL_ShowWindow(host.Window.Handle);
             }
             catch (DllNotFoundException)
             {
@@ -176,37 +174,5 @@ namespace PixelEngine
                 owner.FrameDraw();
             }
         }
-
-        // ---- SDL2, the library MonoGame DesktopGL already loads ----
-
-        private const string SdlLibrary = "SDL2";
-
-        static PSMHost()
-        {
-            try
-            {
-                NativeLibrary.SetDllImportResolver(typeof(PSMHost).Assembly, ResolveNative);
-            }
-            catch (InvalidOperationException)
-            {
-                // A resolver was already set for this assembly.
-            }
-        }
-
-        private static IntPtr ResolveNative(string name, Assembly assembly, DllImportSearchPath? searchPath)
-        {
-            if (name != SdlLibrary) return IntPtr.Zero;
-            IntPtr handle;
-            Assembly monoGame = typeof(Microsoft.Xna.Framework.Game).Assembly;
-            foreach (string candidate in new[] { "libSDL2-2.0.so.0", "SDL2.dll", "libSDL2-2.0.0.dylib", "libSDL2.so" })
-            {
-                if (NativeLibrary.TryLoad(candidate, monoGame, null, out handle)) return handle;
-                if (NativeLibrary.TryLoad(candidate, out handle)) return handle;
-            }
-            return IntPtr.Zero;
-        }
-
-        [DllImport(SdlLibrary, CallingConvention = CallingConvention.Cdecl)]
-        private static extern void SDL_ShowWindow(IntPtr window);
     }
 }

@@ -4,7 +4,11 @@
 // library path).
 
 using System;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+
+// PSMHost (PixelEngine) shows MonoGame's window through the same SDL2 binding.
+[assembly: InternalsVisibleTo("PixelEngine")]
 
 namespace Sce.PlayStation.Core
 {
@@ -121,5 +125,8 @@ namespace Sce.PlayStation.Core
 
         [DllImport(LibraryName, CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr SDL_GetMouseFocus();
+
+        [DllImport(LibraryName, CallingConvention = CallingConvention.Cdecl)]
+        public static extern void SDL_ShowWindow(IntPtr window);
     }
 }
