@@ -56,6 +56,23 @@ namespace Vacation.Tests
             if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
         }
 
+        /// <summary>Runs a test body on the game's thread as the paid game: the test's own call sets the
+        /// purchased state, and it is reset afterwards.</summary>
+        public void RunPurchased(Action body) => Run(() =>
+        {
+            AppStore.SetPurchasedForTest(true);
+            try { body(); }
+            finally { AppStore.SetPurchasedForTest(false); }
+        });
+
+        /// <summary>Waits out the game-over screen and leaves the cabinet with Back.</summary>
+        public void LeaveArcade()
+        {
+            Frames(70);
+            Press(Circle);
+            Assert.Equal("InGame", Top);
+        }
+
         /// <summary>Frames as AppMain's loop runs them, with the given buttons held.</summary>
         public void Frames(int count, GamePadButtons held = GamePadButtons.None)
         {

@@ -78,150 +78,114 @@ namespace Vacation.Tests
         });
 
         [Fact]
-        public void J5_FaceInvaders_ShootScoreQuitAndLeave() => g.Run(() =>
+        public void J5_FaceInvaders_ShootScoreQuitAndLeave() => g.RunPurchased(() =>
         {
-            AppStore.SetPurchasedForTest(true);
-            try
-            {
-                g.NewArcadeGame();
-                g.OpenCabinet<CabinetFaceInvaders>("Invaders");
-                g.PlayInvadersToGameOver();
-                g.Frames(70);
-                g.Press(Circle);
-                Assert.Equal("InGame", Top);
-                Assert.Same(Room("Arcade"), P.Room);
-            }
-            finally { AppStore.SetPurchasedForTest(false); }
+            g.NewArcadeGame();
+            g.OpenCabinet<CabinetFaceInvaders>("Invaders");
+            g.PlayInvadersToGameOver();
+            g.LeaveArcade();
+            Assert.Same(Room("Arcade"), P.Room);
         });
 
         [Fact]
-        public void J6_Badger_HopUpUntilAllLivesAreLost() => g.Run(() =>
+        public void J6_Badger_HopUpUntilAllLivesAreLost() => g.RunPurchased(() =>
         {
-            AppStore.SetPurchasedForTest(true);
-            try
-            {
-                BadgerGame game = BadgerGame.Instance;
-                g.NewArcadeGame();
-                g.OpenCabinet<CabinetBadger>("Badger");
-                g.Press(Cross, 30);
-                Assert.True(game.InGame);
-                g.BadgerHop();
-                Assert.Equal(10, game.Score);
-                g.Until(() => !game.InGame, 3000, Up);
-                Assert.False(game.InGame);
-                g.Frames(70);
-                g.Press(Circle);
-                Assert.Equal("InGame", Top);
-            }
-            finally { AppStore.SetPurchasedForTest(false); }
+            BadgerGame game = BadgerGame.Instance;
+            g.NewArcadeGame();
+            g.OpenCabinet<CabinetBadger>("Badger");
+            g.Press(Cross, 30);
+            Assert.True(game.InGame);
+            g.BadgerHop();
+            Assert.Equal(10, game.Score);
+            g.Until(() => !game.InGame, 3000, Up);
+            Assert.False(game.InGame);
+            g.LeaveArcade();
         });
 
         [Fact]
-        public void J7_Karate_RunAndStrikeUntilAllLivesAreLost() => g.Run(() =>
+        public void J7_Karate_RunAndStrikeUntilAllLivesAreLost() => g.RunPurchased(() =>
         {
-            AppStore.SetPurchasedForTest(true);
-            try
-            {
-                KarateGame game = KarateGame.Instance;
-                g.NewArcadeGame();
-                g.OpenCabinet<CabinetKarate>("Karate");
-                g.Press(Cross, 30);
-                Assert.True(game.InGame);
-                for (int i = 0; i < 400 && game.InGame; i++) g.Press(Square, 8);
-                Assert.False(game.InGame);
-                Assert.True(game.Meters > 0);
-                if (game.IsHiScore(game.Score)) { g.Press(Cross); g.Press(Cross); g.Press(Cross); }
-                g.Frames(70);
-                g.Press(Circle);
-                Assert.Equal("InGame", Top);
-            }
-            finally { AppStore.SetPurchasedForTest(false); }
+            KarateGame game = KarateGame.Instance;
+            g.NewArcadeGame();
+            g.OpenCabinet<CabinetKarate>("Karate");
+            g.Press(Cross, 30);
+            Assert.True(game.InGame);
+            for (int i = 0; i < 400 && game.InGame; i++) g.Press(Square, 8);
+            Assert.False(game.InGame);
+            Assert.True(game.Meters > 0);
+            if (game.IsHiScore(game.Score)) { g.Press(Cross); g.Press(Cross); g.Press(Cross); }
+            g.LeaveArcade();
         });
 
         [Fact]
-        public void J8_TheJaw_FirstPlayRemark_SteerDropRoundEndsAndLeave() => g.Run(() =>
+        public void J8_TheJaw_FirstPlayRemark_SteerDropRoundEndsAndLeave() => g.RunPurchased(() =>
         {
-            AppStore.SetPurchasedForTest(true);
-            try
-            {
-                JawGame game = JawGame.Instance;
-                g.NewArcadeGame();
-                g.OpenCabinet<CabinetJaw>("TheJaw");
-                Assert.True(PixSaveState.HasKey("ComplainedAboutJaw"));
-                g.Press(Cross);
-                Assert.True(game.InGame);
-                float x = game.JawController.X;
-                g.Frames(8, Right);
-                Assert.True(game.JawController.X > x);
-                g.Press(Cross);
-                Assert.True(game.JawController.Triggered);
-                g.Until(() => !game.InGame, 900);
-                Assert.False(game.InGame);
-                g.Press(Circle);
-                Assert.Equal("InGame", Top);
-                Assert.Same(Room("Arcade"), P.Room);
-            }
-            finally { AppStore.SetPurchasedForTest(false); }
+            JawGame game = JawGame.Instance;
+            g.NewArcadeGame();
+            g.OpenCabinet<CabinetJaw>("TheJaw");
+            Assert.True(PixSaveState.HasKey("ComplainedAboutJaw"));
+            g.Press(Cross);
+            Assert.True(game.InGame);
+            float x = game.JawController.X;
+            g.Frames(8, Right);
+            Assert.True(game.JawController.X > x);
+            g.Press(Cross);
+            Assert.True(game.JawController.Triggered);
+            g.Until(() => !game.InGame, 900);
+            Assert.False(game.InGame);
+            g.Press(Circle);
+            Assert.Equal("InGame", Top);
+            Assert.Same(Room("Arcade"), P.Room);
         });
 
         [Fact]
-        public void J9_HiScoreEntry_AfterPowerWipe_InitialsTopTheSavedTable() => g.Run(() =>
+        public void J9_HiScoreEntry_AfterPowerWipe_InitialsTopTheSavedTable() => g.RunPurchased(() =>
         {
-            AppStore.SetPurchasedForTest(true);
-            try
-            {
-                InvaderGame game = InvaderGame.Instance;
-                g.NewArcadeGame();
-                g.WalkTo(Find<CabinetOutlet>().MidX);
-                g.Press(Cross);
-                g.Press(Cross);
-                Assert.True(game.HiScores.All(s => s.Score == 0 && s.Name == "AAA"));
+            InvaderGame game = InvaderGame.Instance;
+            g.NewArcadeGame();
+            g.WalkTo(Find<CabinetOutlet>().MidX);
+            g.Press(Cross);
+            g.Press(Cross);
+            Assert.True(game.HiScores.All(s => s.Score == 0 && s.Name == "AAA"));
 
-                g.OpenCabinet<CabinetFaceInvaders>("Invaders");
-                g.PlayInvadersToGameOver();
-                g.Press(Down); g.Press(Down); g.Press(Cross);
-                g.Press(Down); g.Press(Cross);
-                g.Press(Cross);
-                Assert.Equal(new HiScore { Name = "CBA", Score = game.Score, IsPlayerScore = true }, game.HiScores[0]);
-                Assert.Equal("AAA", game.HiScores[1].Name);
-                Assert.Equal("Ha! Now *I* have one\nof the Hi Scores!", Said);
+            g.OpenCabinet<CabinetFaceInvaders>("Invaders");
+            g.PlayInvadersToGameOver();
+            g.Press(Down); g.Press(Down); g.Press(Cross);
+            g.Press(Down); g.Press(Cross);
+            g.Press(Cross);
+            Assert.Equal(new HiScore { Name = "CBA", Score = game.Score, IsPlayerScore = true }, game.HiScores[0]);
+            Assert.Equal("AAA", game.HiScores[1].Name);
+            Assert.Equal("Ha! Now *I* have one\nof the Hi Scores!", Said);
 
-                PixSaveState.Clear();
-                PixSaveState.Load();
-                Assert.Equal("CBA", PixSaveState.GetString("FaceInvaders0Name"));
-            }
-            finally { AppStore.SetPurchasedForTest(false); }
+            PixSaveState.Clear();
+            PixSaveState.Load();
+            Assert.Equal("CBA", PixSaveState.GetString("FaceInvaders0Name"));
         });
 
         [Fact]
-        public void J10_Leaderboards_ScoreShowsOnItsBoardFromThePauseMenu() => g.Run(() =>
+        public void J10_Leaderboards_ScoreShowsOnItsBoardFromThePauseMenu() => g.RunPurchased(() =>
         {
-            AppStore.SetPurchasedForTest(true);
-            try
-            {
-                BadgerGame game = BadgerGame.Instance;
-                g.NewArcadeGame();
-                g.OpenCabinet<CabinetBadger>("Badger");
-                g.Press(Cross, 30);
-                g.BadgerHop();
-                Assert.Equal(10, game.Score);
-                g.Press(Circle);
-                g.Press(Square, 70);
-                g.Press(Circle);
-                Assert.Equal("InGame", Top);
+            BadgerGame game = BadgerGame.Instance;
+            g.NewArcadeGame();
+            g.OpenCabinet<CabinetBadger>("Badger");
+            g.Press(Cross, 30);
+            g.BadgerHop();
+            Assert.Equal(10, game.Score);
+            g.Press(Circle);
+            g.Press(Square, 70);
+            g.Press(Circle);
+            Assert.Equal("InGame", Top);
 
-                g.Press(Start);
-                Assert.Equal("PauseMenu", Top);
-                g.Press(Down); g.Press(Cross);
-                Assert.Equal("LeaderboardSelect", Top);
-                g.Press(Down); g.Press(Cross);
-                Assert.Equal("LeaderboardDisplay", Top);
-                var display = ((Dock)LeaderboardDisplayState.Instance.Element).Children.OfType<LeaderboardDisplay>().Single();
-                string shown = (string)typeof(LeaderboardDisplay).GetProperty("Text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(display);
-                Assert.StartsWith("Badger Hi Scores", shown);
-                Assert.Contains("You  " + game.Score + "\n", shown + "\n");
-            }
-            finally { AppStore.SetPurchasedForTest(false); }
+            g.Press(Start);
+            Assert.Equal("PauseMenu", Top);
+            g.Press(Down); g.Press(Cross);
+            Assert.Equal("LeaderboardSelect", Top);
+            g.Press(Down); g.Press(Cross);
+            Assert.Equal("LeaderboardDisplay", Top);
+            var display = ((Dock)LeaderboardDisplayState.Instance.Element).Children.OfType<LeaderboardDisplay>().Single();
+            string shown = (string)typeof(LeaderboardDisplay).GetProperty("Text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(display);
+            Assert.StartsWith("Badger Hi Scores", shown);
+            Assert.Contains("You  " + game.Score + "\n", shown + "\n");
         });
 
         [Fact]

@@ -173,40 +173,35 @@ namespace Vacation.Tests
         }
 
         [Fact]
-        public void Collision_CabinetRemarkOnOverlapOnly_ShotHitsFirstInvaderItTouches() => g.Run(() =>
+        public void Collision_CabinetRemarkOnOverlapOnly_ShotHitsFirstInvaderItTouches() => g.RunPurchased(() =>
         {
-            AppStore.SetPurchasedForTest(true);
-            try
-            {
-                g.NewArcadeGame();
-                CabinetFaceInvaders cabinet = Find<CabinetFaceInvaders>();
-                P.X = cabinet.BoundingBox.Right + 1;
-                g.Frames(2);
-                Assert.False(PixSaveState.HasKey("PlayerComplainedAboutGames"));
-                P.X -= 2;
-                g.Frames(1);
-                Assert.True(PixSaveState.HasKey("PlayerComplainedAboutGames"));
-                Assert.StartsWith("All these games", Said);
+            g.NewArcadeGame();
+            CabinetFaceInvaders cabinet = Find<CabinetFaceInvaders>();
+            P.X = cabinet.BoundingBox.Right + 1;
+            g.Frames(2);
+            Assert.False(PixSaveState.HasKey("PlayerComplainedAboutGames"));
+            P.X -= 2;
+            g.Frames(1);
+            Assert.True(PixSaveState.HasKey("PlayerComplainedAboutGames"));
+            Assert.StartsWith("All these games", Said);
 
-                g.OpenCabinet<CabinetFaceInvaders>("Invaders");
-                InvaderGame game = InvaderGame.Instance;
-                g.Press(Cross, 30);
-                PixEntity target = game.Scene.GetCollisionGroup("Invader").OrderBy(i => i.Y).ThenBy(i => i.X).First();
-                InvaderShot shot = game.Shot;
-                shot.X = target.MidX - shot.Width / 2;
-                shot.Y = target.Y + target.Height + 1;
-                shot.DY = 0;
-                game.Scene.AddObject(shot);
-                g.Frames(1);
-                Assert.Equal(0, game.Score);
-                Assert.True(shot.Active);
-                shot.Y -= 2;
-                g.Frames(1);
-                Assert.Equal(30, game.Score);
-                Assert.False(shot.Active);
-                Assert.DoesNotContain(target, game.Scene.GetCollisionGroup("Invader"));
-            }
-            finally { AppStore.SetPurchasedForTest(false); }
+            g.OpenCabinet<CabinetFaceInvaders>("Invaders");
+            InvaderGame game = InvaderGame.Instance;
+            g.Press(Cross, 30);
+            PixEntity target = game.Scene.GetCollisionGroup("Invader").OrderBy(i => i.Y).ThenBy(i => i.X).First();
+            InvaderShot shot = game.Shot;
+            shot.X = target.MidX - shot.Width / 2;
+            shot.Y = target.Y + target.Height + 1;
+            shot.DY = 0;
+            game.Scene.AddObject(shot);
+            g.Frames(1);
+            Assert.Equal(0, game.Score);
+            Assert.True(shot.Active);
+            shot.Y -= 2;
+            g.Frames(1);
+            Assert.Equal(30, game.Score);
+            Assert.False(shot.Active);
+            Assert.DoesNotContain(target, game.Scene.GetCollisionGroup("Invader"));
         });
 
         [Fact]
