@@ -24,21 +24,13 @@ namespace Vacation
         public Bookshop(string zone, int xOffset, int yOffset)
             : base(zone, xOffset, yOffset, "Bookshop")
         {
-            Bookshelf shelf = new Bookshelf("Mystery");
-            shelf.X = StartX + PixGame.PixelScale * 16;
-            AddObject(shelf, FloorBack);
-
-            shelf = new Bookshelf("Romance");
-            shelf.X = StartX + PixGame.PixelScale * 32;
-            AddObject(shelf, FloorBack);
-
-            shelf = new Bookshelf("Science Fiction");
-            shelf.X = StartX + PixGame.PixelScale * 48;
-            AddObject(shelf, FloorBack);
-
-            shelf = new Bookshelf("History");
-            shelf.X = StartX + PixGame.PixelScale * 64;
-            AddObject(shelf, FloorBack);
+            string[] sections = { "Mystery", "Romance", "Science Fiction", "History" };
+            for (int i = 0; i < sections.Length; i++)
+            {
+                Bookshelf shelf = new Bookshelf(sections[i]);
+                shelf.X = StartX + PixGame.PixelScale * 16 * (i + 1);
+                AddObject(shelf, FloorBack);
+            }
 
             Cushion = new SimpleObject("CatCushion");
             Cushion.X = StartX + PixGame.PixelScale * 80;
