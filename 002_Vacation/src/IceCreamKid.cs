@@ -21,8 +21,7 @@ namespace Vacation
 		string gameName;
 		
 		/// <summary>
-		/// Checked against a flag computed once in AddedToGame, so it does not change while he
-		/// stays in the room.
+		/// Checked against a flag that CheckHiScores keeps up to date while he sits there.
 		/// </summary>
 		public override string ActionString
 		{
@@ -48,14 +47,19 @@ namespace Vacation
 			speechBucket.Add("I deserve two Ice Creams\nbecause I've got all\nthe game Hi Scores!");
 		}
 		
+		public override void AddedToGame()
+		{
+			base.AddedToGame();
+			CheckHiScores();
+		}
+		
 		/// <summary>
 		/// Scans every arcade cabinet; the first whose top score belongs to the player switches him
 		/// to the cutscene and names that game. Assumes the Arcade room exists and each cabinet has
 		/// at least one hi score.
 		/// </summary>
-		public override void AddedToGame()
+		void CheckHiScores()
 		{
-			base.AddedToGame();
 			haveHiScores = true;
 			foreach(ArcadeCabinet ac in (AdventureGameState.Instance.GetRoom("Arcade") as Arcade).ArcadeCabinets)
 			{
@@ -162,6 +166,7 @@ namespace Vacation
 		public override void Update (float secondsElapsed)
 		{
 			base.Update(secondsElapsed);
+			CheckHiScores();
 			
 			// Ambient chatter waits while the player is frozen or talking; the timer does not run
 			// down then.

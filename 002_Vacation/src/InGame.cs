@@ -295,8 +295,8 @@ namespace Vacation
 				}
 			}
 
-			// The clerk is absent only during act three before the game is beaten. The hotel door
-			// and room door actions read HotelClerk.Instance.
+			// The clerk is absent only during act three before the game is beaten. Without him the
+			// hotel door and room door No. 3 let the player pass.
 			if (!PixSaveState.HasKey("ActThree") || PixSaveState.HasKey("BeatGame")) {
 				// Create Hotel Clerk
 				var clerk = new HotelClerk();
@@ -439,7 +439,7 @@ namespace Vacation
 					// both are in the same room. Any other entity, or a player without a towel,
 					// may pass.
 					if (entity is AdventurePlayer &&
-					    AdventureGameState.Instance.Player.Item != null &&
+					    AdventureGameState.Instance.Player.Item != null && HotelClerk.Instance != null &&
 					    AdventureGameState.Instance.Player.Room == HotelClerk.Instance.Room &&
 					    AdventureGameState.Instance.Player.Item is BeachTowel) {
 						HotelClerk.Instance.SayText("Please do not remove\ntowels from the hotel!", 3f);
@@ -484,7 +484,7 @@ namespace Vacation
 						OpenAction = (entity) => {
 							// Leaving through the second hotel room depends on the clerk's safety
 							// check. If the check fails, the player stays inside and says why.
-							if (entity is AdventurePlayer && !HotelClerk.Instance.CheckSafety()) {
+							if (entity is AdventurePlayer && HotelClerk.Instance != null && !HotelClerk.Instance.CheckSafety()) {
 								AdventureGameState.Instance.Player.SayText("Too late.\nThe clerk will see me\ncome out this door!", 3f);
 								return false;
 							} else

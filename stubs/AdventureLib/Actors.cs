@@ -7,8 +7,8 @@ using PixelEngine;
 namespace AdventureLib
 {
     /// <summary>
-    /// A speaker that walks. GoToX walks until X reaches x (clamped to the room's walk bounds with
-    /// ObeyObjectBounds), then stops and runs the arrive action once; Stop cancels it. Walking speed
+    /// A speaker that walks. GoToX walks until X reaches x (clamped to the player's walk bounds, over
+    /// exits, with ObeyObjectBounds), then stops and runs the arrive action once; Stop cancels it. Walking speed
     /// is RunSpeed * WalkSpeedFactor px/s. While walking, "WalkLeft"/"WalkRight" play by the sign of
     /// DX; sequences added with speed 0 are driven at a rate following the speed and rest on their
     /// first frame when the walk ends. A walker crossing into the next room of its zone takes that
@@ -55,8 +55,16 @@ namespace AdventureLib
 
         private void StartWalk(float x, Action action)
         {
-            if (ObeyObjectBounds && Room != null)
-                x = Math.Max(Room.StartMoveX, Math.Min(x, Room.EndMoveX - Width));
+            Room room = Room;
+            if (ObeyObjectBounds && room != null)
+            {
+                // The player's bounds: over an exit into the room beside, else the room's own.
+                while (x + Width / 2 >= room.EndX && room.HasRightExit && room.GetRoomToRight() != null)
+                    room = room.GetRoomToRight();
+                while (x + Width / 2 < room.StartX && room.HasLeftExit && room.GetRoomToLeft() != null)
+                    room = room.GetRoomToLeft();
+                x = Math.Max(room.StartMoveX, Math.Min(x, room.EndMoveX - Width));
+            }
             DestinationX = x;
             Moving = true;
             arriveAction = action;
@@ -309,9 +317,10 @@ namespace AdventureLib
             }
 
             float oldX = X;
+            Room oldRoom = Room;
             base.Update(secondsElapsed);
             if (inputWalking)
-                ClampWalk(oldX);
+                ClampWalk(oldX, oldRoom);
 
             if (input && AcceptsInput)
             {
@@ -322,10 +331,10 @@ namespace AdventureLib
             }
         }
 
-        /// <summary>Keeps a walk inside the bounds, in the direction walked (exits open the edge).</summary>
-        private void ClampWalk(float oldX)
+        /// <summary>Keeps a walk inside the bounds of the room stood in before the step, in the
+        /// direction walked (exits open the edge).</summary>
+        private void ClampWalk(float oldX, Room room)
         {
-            Room room = Room;
             if (room == null)
                 return;
             if (X < oldX)

@@ -73,14 +73,14 @@ namespace Vacation.Tests
             Assert.Equal("InGame", Top);
         }
 
-        /// <summary>Frames as AppMain's loop runs them, with the given buttons held.</summary>
-        public void Frames(int count, GamePadButtons held = GamePadButtons.None)
+        /// <summary>Frames as AppMain's loop runs them (of the given seconds), with the given buttons held.</summary>
+        public void Frames(int count, GamePadButtons held = GamePadButtons.None, float seconds = 1 / 30f)
         {
             GamePad.SetTestButtons(held);
             for (int i = 0; i < count; i++)
             {
                 Sce.PlayStation.Core.Environment.SystemEvents.CheckEvents();
-                host.Update(1 / 30f);
+                host.Update(seconds);
             }
             GamePad.SetTestButtons(GamePadButtons.None);
         }

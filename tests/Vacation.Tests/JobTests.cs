@@ -139,7 +139,7 @@ namespace Vacation.Tests
         });
 
         [Fact]
-        public void J9_HiScoreEntry_AfterPowerWipe_InitialsTopTheSavedTable() => g.RunPurchased(() =>
+        public void J9_HiScoreEntry_AfterPowerWipe_InitialsTopTheSavedTable_ThenBragToDieterJr() => g.RunPurchased(() =>
         {
             InvaderGame game = InvaderGame.Instance;
             g.NewArcadeGame();
@@ -160,6 +160,17 @@ namespace Vacation.Tests
             PixSaveState.Clear();
             PixSaveState.Load();
             Assert.Equal("CBA", PixSaveState.GetString("FaceInvaders0Name"));
+
+            g.LeaveArcade();
+            g.WalkTo(Room("Arcade").Doors[0].MidX);
+            g.Press(Cross);
+            Assert.Equal("Brag about Hi Score", IceCreamKid.Instance.ActionString);
+            g.WalkTo(IceCreamKid.Instance.MidX);
+            g.Press(Cross);
+            g.Until(() => Said != "", 60);
+            Assert.Equal("I got the Hi Score\nin Face Invaders!", Said);
+            g.Until(() => PixSaveState.HasKey("BeatDeiter"), 300);
+            Assert.Equal("What!?\nImpossible!", IceCreamKid.Instance.TextBubble.Text.Text);
         });
 
         [Fact]

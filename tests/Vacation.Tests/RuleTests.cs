@@ -205,6 +205,25 @@ namespace Vacation.Tests
         });
 
         [Fact]
+        public void Walk_OverAnExitIntoTheRoomBeside_NotPastTheRoomsOwnBounds_HeldAtAnEdgeAtEveryStep() => g.Run(() =>
+        {
+            g.NewGame("Intro", "Intro2", "ActOne", "FixedChess", "ActTwo", "ActThree");
+            BrotherIceCream brother = Find<BrotherIceCream>();
+            g.Until(() => PixSaveState.HasKey("BrotherDroppedIceCream"), 900);
+            Assert.Same(Room("Beach"), brother.Room);
+            Assert.Equal(Room("Beach").EndX - 20 * PixGame.PixelScale, brother.X);
+            brother.GoToX(Room("Beach").StartX);
+            Assert.Equal(Room("Beach").StartMoveX, brother.DestinationX);
+
+            g.Until(() => P.CanMove, 90);
+            var street = Room("MainStreet2");
+            g.Place("MainStreet2", street.EndX - 100);
+            g.Frames(20, Right, 0.1f);
+            Assert.Same(street, P.Room);
+            Assert.Equal(street.EndX, P.X + P.Width);
+        });
+
+        [Fact]
         public void RandomBucket_EachRoundDrawsEveryEntryByItsWeight_ThenRefills() => g.Run(() =>
         {
             RoomPoolBucket bucket = new RoomPoolBucket().Add(Flowers.Pool, 2).Add(Oranges.Pool, 1);
