@@ -10,7 +10,7 @@ namespace AdventureLib
     /// end action once. A new line replaces the current one and drops its pending end action. ""
     /// with an end action is a silent timer; "" without one clears the bubble; null is ignored.
     /// Speaking is true while a line (or timer) is pending. The bubble shows only while CanSpeak
-    /// (the speaker is in the current room), kept inside the screen; the timer runs either way.
+    /// (the speaker is in or stands in the current room), kept inside the screen; the timer runs either way.
     /// </summary>
     public class Speaker : InteractableEntity
     {
@@ -66,11 +66,13 @@ namespace AdventureLib
             return Math.Max(2f, 1f + text.Length * 0.06f);
         }
 
-        /// <summary>Whether the bubble may show: the speaker is in the current room.</summary>
+        /// <summary>Whether the bubble may show: the speaker is in the current room, or stands in it (its
+        /// middle inside that room's area in the same zone, as one carried there by a moving actor).</summary>
         public virtual bool CanSpeak()
         {
             AdventureGameState state = AdventureGameState.Instance;
-            return state != null && Room != null && Room == state.CurrentRoom;
+            return state != null && Room != null && (Room == state.CurrentRoom
+                || state.CurrentRoom != null && state.GetContainingRoom(Room.Zone, MidX, MidY) == state.CurrentRoom);
         }
 
         public override void Update(float secondsElapsed)

@@ -114,6 +114,21 @@ namespace Vacation.Tests
         });
 
         [Fact]
+        public void SayText_BubbleShowsWhereTheSpeakerStands_VendorCarriedToMainStreet2ByTheTruck() => g.Run(() =>
+        {
+            g.NewGame("Intro", "Intro2", "ActOne", "FixedChess", "ActTwo", "ActThree", "BrotherDroppedIceCream");
+            IceCreamTruck truck = IceCreamTruck.Instance;
+            g.Until(() => !truck.Moving, 300);
+            g.Place("MainStreet2", truck.MidX);
+            Find<IceCreamTruckSpeaker>().Interact(P);
+            g.Frames(155);
+            IceCreamVendor vendor = IceCreamVendor.Instance;
+            Assert.Equal("Speaker's acting up again.\nOh, well...", vendor.TextBubble.Text.Text);
+            Assert.Same(Room("MainStreet2"), truck.Room);
+            Assert.True(vendor.CanSpeak());
+        });
+
+        [Fact]
         public void StateStack_PushedStateFreezesTheOneBelow_PopResumesIt_SetRestartsIt() => g.Run(() =>
         {
             g.NewArcadeGame();
