@@ -25,7 +25,7 @@ namespace Vacation {
          base.Draw();
          // The placard is centred under the painting, and its greater depth puts it behind the
          // frame.
-         Scene.DrawImage(placardImage, X + (Width - placardImage.Width) / 2, BoundingBox.Bottom, Depth + 0.01f);
+         Scene.DrawImage(placardImage, X + (Width - placardImage.Width) / 2, Y + Height, Depth + 0.01f);
       }
 
    }

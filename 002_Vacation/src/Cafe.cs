@@ -29,9 +29,7 @@ namespace Vacation
             AddObject(cs, storage.Y + PixGame.PixelScale);
 
             SimpleObject tableLeft = new SimpleObject("ChairLeft");
-            // Unlike the other props, this X has no StartX added, so it is measured from the scene
-            // origin.
-            tableLeft.X = PixGame.PixelScale * 29;
+            tableLeft.X = StartX + PixGame.PixelScale * 29;
             AddObject(tableLeft, FloorMid);
 
             SimpleObject table = new SimpleObject("CafeTable");

@@ -91,8 +91,8 @@ namespace Vacation
 				lower = controllingObject;
 			}
 
-			float endY = lower.Y + (lower as IFishingLineEndpoint).Offset.Y;
-			float startY = upper.Y + (upper as IFishingLineEndpoint).Offset.Y;
+			float endY = upper.Y + (upper as IFishingLineEndpoint).Offset.Y;
+			float startY = lower.Y + (lower as IFishingLineEndpoint).Offset.Y;
 
 			float endX = lower.X + (lower as IFishingLineEndpoint).Offset.X;
 			float startX = upper.X + (upper as IFishingLineEndpoint).Offset.X;
@@ -106,7 +106,7 @@ namespace Vacation
 			float curDist = 0;
 			float j = 1;
 
-			// Rows are drawn upward from the upper point's Y to the lower point's Y, one scaled
+			// Rows are drawn upward from the lower point's Y to the upper point's Y, one scaled
 			// pixel per row. The X-walk begins at the lower endpoint's X.
 			while(startY>=endY)
 			{

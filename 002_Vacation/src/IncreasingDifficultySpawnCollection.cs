@@ -1,3 +1,5 @@
+using System;
+
 namespace Vacation
 {
     public class IncreasingDifficultySpawnCollection : RandomSpawnCollection
@@ -13,10 +15,8 @@ namespace Vacation
         
         public override PixelEngine.PixCollidableObject Update()
         {
-            // Scales spawn spacing by distance: 1.0 at 0 m, 0.7 at 1000 m, 0.4 at 2000 m, and
-            // below 0.4 past that, shrinking toward zero and then negative, so gaps keep getting
-            // shorter.
-            percent = 0.4f + (1 - KarateGame.Instance.Meters / 2000f) * 0.6f;
+            // Scales spawn spacing by distance: 1.0 at 0 m, 0.7 at 1000 m, and 0.4 from 2000 m on.
+            percent = 0.4f + (1 - Math.Min(KarateGame.Instance.Meters / 2000f, 1)) * 0.6f;
             return base.Update();
         }
     }

@@ -399,7 +399,7 @@ namespace Vacation
 
                 // Invaders reaching the player's height end the game even without touching the
                 // player.
-                if (Y > InvaderGame.Instance.Player.Y)
+                else if (Y > InvaderGame.Instance.Player.Y)
                     InvaderGame.Instance.PlayerDie(true);
             }
         }

@@ -68,7 +68,9 @@ namespace Vacation
 		{
 			base.RemovedFromGame();
 
-			Pool.ReleaseObject(this);
+			// A subclass with its own pool (KarateEnemyPolearmEasy) goes back to that pool alone.
+			if (GetType() == typeof(KarateEnemyPolearm))
+				Pool.ReleaseObject(this);
 		}
 
 		public override void Initialize()

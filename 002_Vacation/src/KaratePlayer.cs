@@ -146,7 +146,7 @@ namespace Vacation
 			base.Update(secondsElapsed);
 			
 			colliding = false;
-			collideSeconds--;
+			collideSeconds -= secondsElapsed;
 			if (collideSeconds < 0)
 				collideSeconds = 0;
 

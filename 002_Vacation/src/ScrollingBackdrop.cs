@@ -21,6 +21,9 @@ namespace Vacation
             // Keeps the offset inside one tile width, so the tiling covers the rectangle and the
             // float does not grow without limit.
             xOffset %= Image.Width * Scale;
+            // A negative DX leaves a negative remainder; one tile width brings it back in range.
+            if (xOffset < 0)
+                xOffset += Image.Width * Scale;
         }
 
         public override void Draw()

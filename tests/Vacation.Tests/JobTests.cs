@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using static Vacation.Tests.GameFixture;
 
 namespace Vacation.Tests
@@ -110,6 +112,11 @@ namespace Vacation.Tests
             g.OpenCabinet<CabinetKarate>("Karate");
             g.Press(Cross, 30);
             Assert.True(game.InGame);
+            // Past 2000 m the rooms keep spawning 0.4 of the base gap (40 scaled pixels) apart.
+            game.Player.X += 3500 * 10 * KarateGame.PixelScale;
+            g.Until(() => game.Scene.Objects.OfType<IRoomObject>().Any(), 900);
+            var collections = KarateRoom.Rooms.OfType<StandardRoom>().SelectMany(r => r.SpawnCollections).OfType<IncreasingDifficultySpawnCollection>();
+            Assert.Equal(new[] { 40 * KarateGame.PixelScale }, collections.Select(c => c.SpawnDeltaBase).Where(gap => gap != 0).Distinct());
             for (int i = 0; i < 400 && game.InGame; i++) g.Press(Square, 8);
             Assert.False(game.InGame);
             Assert.True(game.Meters > 0);
@@ -126,6 +133,16 @@ namespace Vacation.Tests
             Assert.True(PixSaveState.HasKey("ComplainedAboutJaw"));
             g.Press(Cross);
             Assert.True(game.InGame);
+            // The line hangs from the controller's tip to the jaw: drawn over the row halfway between them.
+            FishingLine line = game.Scene.Objects.OfType<FishingLine>().Single();
+            float tipX = game.JawController.X + game.JawController.Offset.X, jawX = game.Jaw.X + game.Jaw.Offset.X;
+            float left = Math.Min(tipX, jawX) - JawGame.PixelScale, midY = (game.JawController.Y + game.JawController.Offset.Y + game.Jaw.Y) / 2;
+            int width = (int)(Math.Abs(tipX - jawX) + 3 * JawGame.PixelScale);
+            Color[] withLine = RuleTests.PixelRow(left, midY, width);
+            line.Visible = false;
+            Color[] withoutLine = RuleTests.PixelRow(left, midY, width);
+            line.Visible = true;
+            Assert.NotEqual(withoutLine, withLine);
             float x = game.JawController.X;
             g.Frames(8, Right);
             Assert.True(game.JawController.X > x);

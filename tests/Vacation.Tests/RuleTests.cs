@@ -172,7 +172,10 @@ namespace Vacation.Tests
         });
 
         /// <summary>The colour the game draws at a world point of the top scene.</summary>
-        private static Color PixelAt(float x, float y)
+        private static Color PixelAt(float x, float y) => PixelRow(x, y, 1)[0];
+
+        /// <summary>The colours the game draws along a row of world points of the top scene, from x on.</summary>
+        internal static Color[] PixelRow(float x, float y, int width)
         {
             GraphicsDevice device = TheGame.GraphicsDevice;
             using (RenderTarget2D target = new RenderTarget2D(device, TheGame.ScreenWidth, TheGame.ScreenHeight))
@@ -181,9 +184,9 @@ namespace Vacation.Tests
                 TheGame.DrawImages();
                 TheGame.PresentDraws();
                 device.SetRenderTarget(null);
-                Color[] pixel = new Color[1];
-                target.GetData(0, new Rectangle((int)(x - TheGame.Scene.CameraX), (int)(y - TheGame.Scene.CameraY), 1, 1), pixel, 0, 1);
-                return pixel[0];
+                Color[] pixels = new Color[width];
+                target.GetData(0, new Rectangle((int)(x - TheGame.Scene.CameraX), (int)(y - TheGame.Scene.CameraY), width, 1), pixels, 0, width);
+                return pixels;
             }
         }
 
