@@ -33,7 +33,7 @@ import zlib
 
 ROOT = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 CONTENT = os.path.join(ROOT, "Content")
-SRC = os.path.join(ROOT, "002_Vacation", "src")
+SRC = os.path.join(ROOT, "Vacation")
 PCF_FONT = "/usr/share/fonts/X11/misc/5x7.pcf.gz"
 
 # ----------------------------------------------------------------------------------------------
