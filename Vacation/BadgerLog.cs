@@ -118,7 +118,7 @@ namespace Vacation
 
             // Grab area is inset five arcade pixels from each end, so the player standing on the
             // very tip is not held.
-            Rectangle bounds = new Rectangle((int)X + ArcadeGameState.ArcadePixelScale * 5, (int)Y, (int)this.Width - ArcadeGameState.ArcadePixelScale * 10, (int)(this.Height));
+            Rectangle bounds = new Rectangle((int)X + ArcadeGameState.ArcadePixelScale * 5, (int)Y, (int)this.Width - ArcadeGameState.ArcadePixelScale * 10, (int)this.Height);
             if (BadgerGame.Instance.Player.Active && bounds.Intersects(BadgerGame.Instance.Player.BoundingBox))
             {
                 grabbingPlayer = true;

@@ -201,7 +201,7 @@ namespace Vacation
 
 			if (Animation.CurrentSequence.Name == "EatIceCream")
 			{
-				SpeechYOffset = (float)(PixGame.PixelScale * 4);
+				SpeechYOffset = PixGame.PixelScale * 4;
 			}
 			else if (Animation.CurrentSequence.Name == "Cry")
 			{

@@ -45,10 +45,10 @@ namespace Vacation
                 if (numKnocks > 9)
                 {
                     SayText("Humph!", 2);
-                    StartFindObject((RoomObject)(AdventureGameState.Instance.GetRoom("HotelLobby") as HotelLobby).Desk);
+                    StartFindObject((AdventureGameState.Instance.GetRoom("HotelLobby") as HotelLobby).Desk);
                 }
                 else
-                    PixGame.Instance.PlaySound("DoorKnock", Math.Max(Volume, ((RoomObject)Room.Doors[0].OtherDoor).Volume));
+                    PixGame.Instance.PlaySound("DoorKnock", Math.Max(Volume, Room.Doors[0].OtherDoor.Volume));
             }
         }
 
@@ -63,7 +63,7 @@ namespace Vacation
  	         base.FoundTarget(target);
              // Reaching the desk puts him back to bustling; reaching a door starts a new knock
              // sequence.
-             if (target == (RoomObject)(AdventureGameState.Instance.GetRoom("HotelLobby") as HotelLobby).Desk)
+             if (target == (AdventureGameState.Instance.GetRoom("HotelLobby") as HotelLobby).Desk)
              {
                  DX = 0;
                  Behavior = EActorBehavior.None;
@@ -105,7 +105,7 @@ namespace Vacation
                     AdventureGameState.Instance.Player.SayText("Uh...\nNevermind.", 2, () =>
                     {
                         AdventureGameState.Instance.Player.Unfreeze();
-                        Instance.StartFindObject((RoomObject)(AdventureGameState.Instance.GetRoom("HotelLobby") as HotelLobby).Desk);
+                        Instance.StartFindObject((AdventureGameState.Instance.GetRoom("HotelLobby") as HotelLobby).Desk);
                         AdventureGameState.Instance.Player.SayText("He sure is quick.", 2);
                     }));
             }
