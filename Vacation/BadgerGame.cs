@@ -118,8 +118,7 @@ namespace Vacation
             buttonStack2.Children.Add( new ScalableTouchButton( "Down", "ArrowDown" ) );
 
             // Setup particle system
-            PixelParticleSystem ps = ArcadeParticleSystem;
-            ps.AddParticleType( "BadgerSplat",
+            ArcadeParticleSystem.AddParticleType( "BadgerSplat",
                 new SimplePhysicsParticle()
                 {
                     Frames = new int[] { 0 },
@@ -380,18 +379,18 @@ namespace Vacation
             // Splits the screen width into five equal columns and centres one den in each. For
             // example, a width of 224 gives columns of 44 pixels, and each den is centred 22
             // pixels into its column.
-            int segments = ArcadeScreenRectangle.Width / 5;
+            int segmentWidth = ArcadeScreenRectangle.Width / 5;
             int sx = 0;
 
             for ( int i = 0; i < 5; ++i )
             {
-                BadgerDen p = new BadgerDen();
-                p.X = ArcadeScreenRectangle.X + sx + segments / 2 - p.Width / 2;
+                BadgerDen den = new BadgerDen();
+                den.X = ArcadeScreenRectangle.X + sx + segmentWidth / 2 - den.Width / 2;
                 // After the last river lane, position equals 14 (EndLane), so all dens sit on the
                 // top row.
-                p.Y = BottomOffset - LaneSize * position;
-                Dens.Add( p );
-                sx += segments;
+                den.Y = BottomOffset - LaneSize * position;
+                Dens.Add( den );
+                sx += segmentWidth;
             }
 
             // Holds the indices of the road lanes (0 to 4). The log bucket below holds the indices

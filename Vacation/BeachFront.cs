@@ -21,11 +21,11 @@ namespace Vacation {
          door.X = StartX + PixGame.PixelScale * 108;
          AddObject(door, FloorBack - PixGame.PixelScale * 2);
 
-         float chairDepth = FloorBack;
+         float chairFloor = FloorBack;
 
          SimpleObject chair = new SimpleObject("ChairLeft");
          chair.X = StartX + PixGame.PixelScale * 76;
-         AddObject(chair, chairDepth);
+         AddObject(chair, chairFloor);
 
          ChessPlayer player1 = null;
 
@@ -33,7 +33,7 @@ namespace Vacation {
          if (!PixSaveState.HasKey("ActThree") || PixSaveState.HasKey("BeatGame")) {
             player1 = new ChessPlayer("ChessPlayer1");
             player1.X = chair.X;
-            AddObject(player1, chairDepth - PixGame.PixelScale);
+            AddObject(player1, chairFloor - PixGame.PixelScale);
 
             // After Act One, until chess is fixed, player one is hidden and a standing version
             // appears.
@@ -43,7 +43,7 @@ namespace Vacation {
                ChessPlayerStanding player1Standing = new ChessPlayerStanding();
                player1Standing.Depth = 0.7f;
                player1Standing.X = chair.X - PixGame.PixelScale;
-               AddObject(player1Standing, chairDepth - PixGame.PixelScale * 4);
+               AddObject(player1Standing, chairFloor - PixGame.PixelScale * 4);
             }
          }
 
@@ -51,11 +51,11 @@ namespace Vacation {
          // Table and right chair are placed edge to edge from the left chair's bounding box, one
          // pixel overlapping.
          table.X = chair.BoundingBox.Right - PixGame.PixelScale;
-         AddObject(table, chairDepth);
+         AddObject(table, chairFloor);
 
          chair = new SimpleObject("ChairRight");
          chair.X = table.BoundingBox.Right - PixGame.PixelScale;
-         AddObject(chair, chairDepth);
+         AddObject(chair, chairFloor);
 
          ChessPlayer player2;
          ChessGame chessGame;
@@ -65,7 +65,7 @@ namespace Vacation {
          if (!PixSaveState.HasKey("ActThree") || PixSaveState.HasKey("BeatGame")) {
             player2 = new ChessPlayer("ChessPlayer2");
             player2.X = chair.X - PixGame.PixelScale * 3;
-            AddObject(player2, chairDepth - PixGame.PixelScale);
+            AddObject(player2, chairFloor - PixGame.PixelScale);
 
             chessGame = new ChessGame();
             chessGame.Depth = 0.6f;

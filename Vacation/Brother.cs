@@ -10,11 +10,11 @@ namespace Vacation
 	
 	public class Brother : BehavingActor
 	{
-		private static Brother bo;
+		private static Brother instance;
 		public static Brother Instance 
 		{
-			get => bo;
-			private set=>bo = value;
+			get => instance;
+			private set=>instance = value;
 		}
 		public Brother()
 		{

@@ -28,18 +28,18 @@ namespace Vacation
             cs.X = storage.X + PixGame.PixelScale;
             AddObject(cs, storage.Y + PixGame.PixelScale);
 
-            SimpleObject tableLeft = new SimpleObject("ChairLeft");
-            tableLeft.X = StartX + PixGame.PixelScale * 29;
-            AddObject(tableLeft, FloorMid);
+            SimpleObject chair = new SimpleObject("ChairLeft");
+            chair.X = StartX + PixGame.PixelScale * 29;
+            AddObject(chair, FloorMid);
 
             SimpleObject table = new SimpleObject("CafeTable");
-            table.X = tableLeft.BoundingBox.Right - PixGame.PixelScale;
+            table.X = chair.BoundingBox.Right - PixGame.PixelScale;
             AddObject(table, FloorMid);
 
             if (!PixSaveState.HasKey("ActOne"))
             {
                 CafeLady cl = new CafeLady();
-                cl.X = tableLeft.X;
+                cl.X = chair.X;
                 AddObject(cl, FloorBack - 2 * PixGame.PixelScale);
 
                 SimpleObject bowl = new SimpleObject("CafeBowl");
@@ -53,11 +53,11 @@ namespace Vacation
             if (PixSaveState.HasKey("ActThree") && !PixSaveState.HasKey("BeatGame"))
             {
                 HotelClerkInCafe cl = new HotelClerkInCafe();
-                cl.X = tableLeft.X + PixGame.PixelScale;
+                cl.X = chair.X + PixGame.PixelScale;
                 AddObject(cl, FloorMid);
             }
 
-            // Reuses the table and tableLeft variables for the second table group; the first
+            // Reuses the table and chair variables for the second table group; the first
             // objects are already added.
             table = new SimpleObject("CafeTable");
             table.X = StartX + PixGame.PixelScale * 54;
@@ -69,9 +69,9 @@ namespace Vacation
             flowers.X = table.X + PixGame.PixelScale * 2;
             AddObject(flowers, table.Y + PixGame.PixelScale);
 
-            tableLeft = new SimpleObject("ChairRight");
-            tableLeft.X = table.BoundingBox.Right - PixGame.PixelScale;
-            AddObject(tableLeft, FloorMid);
+            chair = new SimpleObject("ChairRight");
+            chair.X = table.BoundingBox.Right - PixGame.PixelScale;
+            AddObject(chair, FloorMid);
 
             SimpleObject painting = new SimpleObject("PaintingBeach");
             painting.X = StartX + (PixGame.PixelScale * 40);
@@ -101,25 +101,25 @@ namespace Vacation
             
             // Four stools ten pixels apart, starting two pixels inside the counter: offsets 2, 12,
             // 22, 32.
-            float counterX = counter.X + PixGame.PixelScale * 2;
-            float counterOffset = PixGame.PixelScale * 10;
+            float stoolX = counter.X + PixGame.PixelScale * 2;
+            float stoolSpacing = PixGame.PixelScale * 10;
             SimpleObject stool = new SimpleObject("CafeStool");
-            stool.X = counterX;
+            stool.X = stoolX;
             AddObject(stool, FloorMid);
-            counterX += counterOffset;
+            stoolX += stoolSpacing;
 
             stool = new SimpleObject("CafeStool");
-            stool.X = counterX;
+            stool.X = stoolX;
             AddObject(stool, FloorMid);
-            counterX += counterOffset;
+            stoolX += stoolSpacing;
 
             stool = new SimpleObject("CafeStool");
-            stool.X = counterX;
+            stool.X = stoolX;
             AddObject(stool, FloorMid);
-            counterX += counterOffset;
+            stoolX += stoolSpacing;
 
             stool = new SimpleObject("CafeStool");
-            stool.X = counterX;
+            stool.X = stoolX;
             AddObject(stool, FloorMid);
 
             SodaMachine sm = new SodaMachine();

@@ -91,59 +91,59 @@ namespace Vacation
 				lower = controllingObject;
 			}
 
-			float endY = upper.Y + (upper as IFishingLineEndpoint).Offset.Y;
-			float startY = lower.Y + (lower as IFishingLineEndpoint).Offset.Y;
+			float upperY = upper.Y + (upper as IFishingLineEndpoint).Offset.Y;
+			float currentY = lower.Y + (lower as IFishingLineEndpoint).Offset.Y;
 
-			float endX = lower.X + (lower as IFishingLineEndpoint).Offset.X;
-			float startX = upper.X + (upper as IFishingLineEndpoint).Offset.X;
+			float currentX = lower.X + (lower as IFishingLineEndpoint).Offset.X;
+			float upperX = upper.X + (upper as IFishingLineEndpoint).Offset.X;
 
-			float dist = startX - endX;
+			float dist = upperX - currentX;
 
 			// The rate of horizontal steps per row comes from the slope. When the endpoint X
 			// values are equal, dist is 0 and increment is not finite.
-			float increment=(float)Math.Abs(endY-startY) / (float)Math.Abs(dist) * SkipFactor;
+			float increment=Math.Abs(upperY-currentY) / Math.Abs(dist) * SkipFactor;
 
-			float curDist = 0;
-			float j = 1;
+			float rowsPerStep = 0;
+			float rowsSinceStep = 1;
 
 			// Rows are drawn upward from the lower point's Y to the upper point's Y, one scaled
 			// pixel per row. The X-walk begins at the lower endpoint's X.
-			while(startY>=endY)
+			while(currentY>=upperY)
 			{
-				float x = (int)(Math.Round(endX / pixelScale)) * pixelScale;
-				float y = (int)(Math.Round(startY / pixelScale)) * pixelScale;
+				float x = (int)Math.Round(currentX / pixelScale) * pixelScale;
+				float y = (int)Math.Round(currentY / pixelScale) * pixelScale;
 				
 				scene.DrawImage(image,x,y,0.2f,ref rect,Color);
 
 				// Each time a threshold is crossed, the step gap grows by increment, so the line
-				// bends like it sags. X stops moving once it passes startX.
-				if (j >= curDist)
+				// bends like it sags. X stops moving once it passes upperX.
+				if (rowsSinceStep >= rowsPerStep)
 				{
-					j = 1;
+					rowsSinceStep = 1;
 
-					curDist = curDist + increment;
+					rowsPerStep = rowsPerStep + increment;
 
 					if (dist > 0)
 					{
-						if (x < startX)
+						if (x < upperX)
 						{
-							endX += pixelScale;
+							currentX += pixelScale;
 						}
 					}
 					else
 					{
-						if (x > startX)
+						if (x > upperX)
 						{
-							endX -= pixelScale;
+							currentX -= pixelScale;
 						}
 					}
 				}
 				else
 				{
-					j++;
+					rowsSinceStep++;
 				}
 
-				startY -= pixelScale;
+				currentY -= pixelScale;
 			}
 		}
 	}

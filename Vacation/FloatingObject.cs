@@ -102,13 +102,13 @@ namespace Vacation
 			{
 				// Splash loudness is fall speed over 50 scaled pixels per second, capped at 1;
 				// e.g. falling at 25 gives 0.5. Below 0.1 it lands silently.
-				float volume = Math.Min(Math.Abs(DY)/(PixGame.PixelScale*50), 1.0f);
+				float splashVolume = Math.Min(Math.Abs(DY)/(PixGame.PixelScale*50), 1.0f);
 				// Water stops the fall dead with no bounce and snaps to the floor.
 				DY = 0;
 				Y = FloorLevel-Height;
-				if(volume > 0.1f)
+				if(splashVolume > 0.1f)
 				{
-					PixGame.Instance.PlaySound("Splash", Volume*volume);
+					PixGame.Instance.PlaySound("Splash", Volume*splashVolume);
 					// One splash particle per scaled pixel of width, drifting at half the object's
 					// horizontal speed.
 					for(int i = 0; i < Width/PixGame.PixelScale; i++)

@@ -66,10 +66,10 @@ namespace Vacation
                 initialBlocks[i].Text = i == 0 ? "A" : " ";
             }
 
-            hiScorePosition = 0;
+            letterIndex = 0;
         }
 
-        int hiScorePosition = 0;
+        int letterIndex = 0;
 
         public override void HandleInput(PixInputManager inputManager)
         {
@@ -78,37 +78,37 @@ namespace Vacation
             if (inputManager.WasClicked("ArcadeButton1"))
             {
                 PixGame.Instance.PlaySound("DefaultItem");
-                hiScorePosition++;
+                letterIndex++;
 
                 // FinishAction must be set before the third confirm, or this call throws.
-                if (hiScorePosition == 3)
+                if (letterIndex == 3)
                 {
                     FinishAction();
                     return;
                 }
                 else
-                    initialBlocks[hiScorePosition].Text = "A";
+                    initialBlocks[letterIndex].Text = "A";
             }
             else if (inputManager.WasClicked("MenuDown"))
             {
-                char curr = initialBlocks[hiScorePosition].Text[0];
+                char curr = initialBlocks[letterIndex].Text[0];
                 // Down steps forward through the alphabet and wraps Z back to A; Up below steps
                 // backward and wraps A to Z.
                 curr++;
                 if (curr > 'Z')
                     curr = 'A';
-                initialBlocks[hiScorePosition].Text = ""+curr;
+                initialBlocks[letterIndex].Text = ""+curr;
 
                 PixGame.Instance.PlaySound("DefaultItem");
             }
             else if (inputManager.WasClicked("MenuUp"))
             {
-                char curr = initialBlocks[hiScorePosition].Text[0];
+                char curr = initialBlocks[letterIndex].Text[0];
                 curr--;
                 if (curr < 'A')
                     curr = 'Z';
 
-                initialBlocks[hiScorePosition].Text = ""+curr;
+                initialBlocks[letterIndex].Text = ""+curr;
 
                 PixGame.Instance.PlaySound("DefaultItem");
             }

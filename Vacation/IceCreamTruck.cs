@@ -15,8 +15,8 @@ namespace Vacation {
 
 		public IceCreamTruck() {
 			Instance = this;
-			var where = PixGame.Instance.GetImage("IceCreamTruck");
-			Animation = new PixAnimation( where, where.Width / 2, where.Height );
+			var truckImage = PixGame.Instance.GetImage("IceCreamTruck");
+			Animation = new PixAnimation( truckImage, truckImage.Width / 2, truckImage.Height );
 			Animation.AddSequence( "WalkLeft", new int[] { 0 } );
 			Animation.AddSequence( "WalkRight", new int[] { 1 } );
 			Depth = 0.35f;

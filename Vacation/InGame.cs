@@ -169,20 +169,20 @@ namespace Vacation
 				{
 					// In act two the gallery owner is in the Gallery once the painting is hung,
 					// and on the Beach before that.
-					var ownerTemp = new ArtGalleryOwner();
+					var galleryOwner = new ArtGalleryOwner();
 					if (PixSaveState.HasKey("HungPainting"))
 					{
-						ownerTemp.Room = GetRoom("Gallery");
+						galleryOwner.Room = GetRoom("Gallery");
 
-						ownerTemp.X = ownerTemp.Room.EndX - PixGame.PixelScale * 15;
-						ownerTemp.Room.AddObject(ownerTemp, ownerTemp.Room.FloorMid);
+						galleryOwner.X = galleryOwner.Room.EndX - PixGame.PixelScale * 15;
+						galleryOwner.Room.AddObject(galleryOwner, galleryOwner.Room.FloorMid);
 					}
 					else
 					{
-						ownerTemp.Room = GetRoom("Beach");
-						ownerTemp.X = ownerTemp.Room.EndX - PixGame.PixelScale * 15;
-						ownerTemp.Y = ownerTemp.Room.FloorMid - ownerTemp.Height;
-						scene.AddObject(ownerTemp);
+						galleryOwner.Room = GetRoom("Beach");
+						galleryOwner.X = galleryOwner.Room.EndX - PixGame.PixelScale * 15;
+						galleryOwner.Y = galleryOwner.Room.FloorMid - galleryOwner.Height;
+						scene.AddObject(galleryOwner);
 					}
 				}
 				
@@ -381,19 +381,19 @@ namespace Vacation
 			AddRoom("BeachFront-2", new BeachFront_2("MainStreet", 3, 1));
 			
 			// Add stairs
-			var stairs = GetRoom("BeachFront");
+			var beachFront = GetRoom("BeachFront");
 			var stairUp = new AdventureLib.Door("StairsUp") { ActionString = "Climb Stairs" };
 			var stairDown = new AdventureLib.Door("StairsDown") { ActionString = "Descend Stairs" };
 			// The stairs link the BeachFront lower level to its second level through a pair of
 			// doors drawn as a ladder.
-			AddDoor(stairs, stairUp, PixGame.PixelScale * 41, PixGame.PixelScale * -3, GetRoom("BeachFront-2"),
+			AddDoor(beachFront, stairUp, PixGame.PixelScale * 41, PixGame.PixelScale * -3, GetRoom("BeachFront-2"),
 					stairDown, PixGame.PixelScale * 32, 0, "Ladder");
 			
 			// Add arcade
 			AddRoom("Arcade", new Arcade("Arcade", 0, 0));
 			var arcadeDoor = new AdventureLib.Door("DoorArcade");
-			var arcadeDoor2 = new DoorstopDoor("InteriorDoorArcade");
-			AddDoorToInterior(GetRoom("BeachFront"), arcadeDoor, PixGame.PixelScale * 20, PixGame.PixelScale * -3, GetRoom(("Arcade")), arcadeDoor2);
+			var arcadeInteriorDoor = new DoorstopDoor("InteriorDoorArcade");
+			AddDoorToInterior(GetRoom("BeachFront"), arcadeDoor, PixGame.PixelScale * 20, PixGame.PixelScale * -3, GetRoom(("Arcade")), arcadeInteriorDoor);
 			
 			AddRoom("MainStreet0", new MainStreet0("MainStreet", 4, 0));
 			AddRoom("MainStreet0-2", new MainStreet0_2("MainStreet", 4, 1));

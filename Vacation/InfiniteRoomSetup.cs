@@ -116,17 +116,16 @@ namespace Vacation
             {
                 // Next(2) gives 0 or 1, so an interior segment holds one or two middle rooms
                 // between start and end.
-                int rand = interiorSizeBase + PixGame.Random.Next(interiorSizeDelta);
+                int middleRoomCount = interiorSizeBase + PixGame.Random.Next(interiorSizeDelta);
                 // The same start, middle and end room objects are added again each time; AddRoom
                 // re-runs Initialize with the new StartX, resetting their state.
                 KarateRoom.AddRoom(interiorStart);
                 // Refills the bucket when fewer rooms remain than this segment needs, so the loop
                 // can choose enough.
-                if (interiorBucket.ChooseCount() < rand) interiorBucket.Reset();
-                for (int i = 0; i < rand; i ++)
+                if (interiorBucket.ChooseCount() < middleRoomCount) interiorBucket.Reset();
+                for (int i = 0; i < middleRoomCount; i ++)
                 {
-                    KarateRoom room = interiorBucket.Choose();
-                    KarateRoom.AddRoom(room);
+                    KarateRoom.AddRoom(interiorBucket.Choose());
                 }
                 KarateRoom.AddRoom(interiorEnd);
             }

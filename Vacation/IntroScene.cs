@@ -150,11 +150,11 @@ namespace Vacation
             scene.AddObject(brother);
             car.Contents.Add(brother);
 
-            PixDrawable parent = new PixDrawable("MomInCar");
-            parent.X = car.X + PixGame.PixelScale * (3+28);
-            parent.Y = carPointY - parent.Height;
-            scene.AddObject(parent);
-            car.Contents.Add(parent);
+            PixDrawable mom = new PixDrawable("MomInCar");
+            mom.X = car.X + PixGame.PixelScale * (3+28);
+            mom.Y = carPointY - mom.Height;
+            scene.AddObject(mom);
+            car.Contents.Add(mom);
 
             dad = new IntroSpeaker();
             dad.Animation = new PixAnimation(PixGame.Instance.GetImage("DadInCar"), PixGame.PixelScale * 10, PixGame.PixelScale * 10);
@@ -164,7 +164,7 @@ namespace Vacation
             dad.Animation.PlaySequence("Drive");
             dad.SpeechXOffset = PixGame.PixelScale * 5;
             dad.Depth = 0.6f;
-            dad.X = parent.X + PixGame.PixelScale * 7;
+            dad.X = mom.X + PixGame.PixelScale * 7;
             dad.Y = carPointY - dad.Height;
             scene.AddObject(dad);
             car.Contents.Add(dad);

@@ -248,15 +248,14 @@ namespace Vacation
                     // Only drop bombs while the player is alive.
                     if (Player.Active && PixGame.Random.Next() < .6f)
                     {
-                        // The first array index is the column (0 to 10), whatever the variable is
-                        // called.
-                        int row = PixGame.Random.Next(allInvaders.GetLength(0));
+                        // The first array index is the column (0 to 10).
+                        int column = PixGame.Random.Next(allInvaders.GetLength(0));
                         // Scanning runs from the bottom row (index 4) upward, so the bomb comes
                         // from the lowest live invader in the chosen column. Dead invaders stay in
                         // the array and are skipped by their Dead flag.
                         for (int i = allInvaders.GetLength(1) - 1; i >= 0; i--)
                         {
-                            Invader invader = allInvaders[row, i];
+                            Invader invader = allInvaders[column, i];
 
                             if (!invader.Dead)
                             {
@@ -387,10 +386,10 @@ namespace Vacation
             // The divisor shrinks as invaders die and as waves rise, so marching speeds up. Two
             // invaders per wave are subtracted, and the result never falls below 1. At wave 0 with
             // 55 alive the speed is 15/55^0.7, about 0.91. With one left it is 15.
-            int numInves = Math.Max(InvaderGame.Instance.NumInvaders - InvaderGame.Instance.Wave * 2, 1);
+            int effectiveInvaders = Math.Max(InvaderGame.Instance.NumInvaders - InvaderGame.Instance.Wave * 2, 1);
             // Each Move call from the animation steps an invader, so a higher animation speed
             // means faster marching.
-            Animation.CurrentSequence.AnimationSpeed = 15 / (float)Math.Pow(numInves, .7f);
+            Animation.CurrentSequence.AnimationSpeed = 15 / (float)Math.Pow(effectiveInvaders, .7f);
 
             if (InvaderGame.Instance.Player.Active)
             {

@@ -155,8 +155,8 @@ namespace Vacation
 				}
 			}
 			
-			float dX = Player.X - Player.PlayerXOffset - ArcadeScreenRectangle.X;
-			scene.CameraX = (int)dX;
+			float cameraX = Player.X - Player.PlayerXOffset - ArcadeScreenRectangle.X;
+			scene.CameraX = (int)cameraX;
 
 			KarateRoom.UpdateRooms();
 			

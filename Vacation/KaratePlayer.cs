@@ -325,10 +325,10 @@ namespace Vacation
 				attackMask.MaskOffsetY = Mask.MaskOffsetY;
 
 				// A weapon contact is removed from the game and ends the run.
-				PixelEngine.PixCollidableObject col = Scene.CheckCollision(this, "Weapon");
-				if (col != null)
+				PixelEngine.PixCollidableObject weapon = Scene.CheckCollision(this, "Weapon");
+				if (weapon != null)
 				{
-					PixelEngine.PixGame.Instance.RemoveObject(col);
+					PixelEngine.PixGame.Instance.RemoveObject(weapon);
 					Die();
 					return;
 				}

@@ -73,9 +73,9 @@ namespace Vacation
 				
 				item.X = x;
 				
-				foreach(var i in items)
+				foreach(var placedItem in items)
 				{
-					if(PixelCollision.CheckCollision(item, i))
+					if(PixelCollision.CheckCollision(item, placedItem))
 					{
 						shouldRetry = true;
 						break;

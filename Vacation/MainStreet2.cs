@@ -94,13 +94,13 @@ namespace Vacation
 
                 if (!PixSaveState.HasKey("BrotherHasIceCream"))
                 {
-                    ItemContainer IceCream = new ItemContainer();
-                    IceCream.Image = PixGame.Instance.GetImage("IceCreamHolder");
-                    IceCream.Open = true;
-                    IceCream.Depth = 0.65f;
-                    IceCream.X = bench.X + PixGame.PixelScale * 7;
-                    AddObject(IceCream, bench.BoundingBox.Bottom - PixGame.PixelScale * 3);
-                    IceCream.AddItem(new IceCreamCone(), true);
+                    ItemContainer iceCreamHolder = new ItemContainer();
+                    iceCreamHolder.Image = PixGame.Instance.GetImage("IceCreamHolder");
+                    iceCreamHolder.Open = true;
+                    iceCreamHolder.Depth = 0.65f;
+                    iceCreamHolder.X = bench.X + PixGame.PixelScale * 7;
+                    AddObject(iceCreamHolder, bench.BoundingBox.Bottom - PixGame.PixelScale * 3);
+                    iceCreamHolder.AddItem(new IceCreamCone(), true);
                 }
             }
 

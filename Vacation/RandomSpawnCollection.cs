@@ -31,12 +31,12 @@ namespace Vacation
             // Check the instantiation
             if (KarateGame.Instance.Scene.CameraX + PixGame.Instance.ScreenWidth >= nextSpawn && KarateGame.Instance.Scene.CameraX + PixGame.Instance.ScreenWidth < maxSpawn)
             {
-                PixCollidableObject pix = Spawn();
-                pix.X = nextSpawn;
+                PixCollidableObject spawned = Spawn();
+                spawned.X = nextSpawn;
                 // Advances by the full base gap plus a random share of the variance, read through
                 // the overridable properties.
                 nextSpawn += SpawnDeltaBase + (int)(PixGame.Random.Next() * SpawnDeltaVariance);
-                return pix;
+                return spawned;
             }
             return null;
         }

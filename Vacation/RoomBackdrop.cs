@@ -21,22 +21,22 @@ namespace Vacation
             
             // Screen offset of the backdrop's left edge; when it is off to the left, the modulo
             // keeps only the part of one tile left over, so tiling starts just left of the screen.
-            int amnt = (int)X - (int)PixGame.Instance.CameraX;
-            if (amnt < 0) 
+            int drawX = (int)X - (int)PixGame.Instance.CameraX;
+            if (drawX < 0) 
             {
-                amnt %= (int)(imageRectangle.Width * Scale);
+                drawX %= (int)(imageRectangle.Width * Scale);
             }
-            else if (amnt > PixGame.Instance.ScreenWidth) 
+            else if (drawX > PixGame.Instance.ScreenWidth) 
             {
                 // Nothing to draw when the backdrop starts past the right screen edge.
                 return;
             }
-            amnt += (int)PixGame.Instance.CameraX;
+            drawX += (int)PixGame.Instance.CameraX;
             // Draw the backdrop
             int end = Math.Min((int)(PixGame.Instance.CameraX + PixGame.Instance.ScreenWidth), (int)X + srcRectangle.Width);
-            while (amnt < end) {
-                scene.DrawImage(Image, amnt, Y, Depth, ref imageRectangle, Color, Scale);
-                amnt += (int)(imageRectangle.Width * Scale);
+            while (drawX < end) {
+                scene.DrawImage(Image, drawX, Y, Depth, ref imageRectangle, Color, Scale);
+                drawX += (int)(imageRectangle.Width * Scale);
             }
         }
     }

@@ -7,9 +7,9 @@ namespace Vacation
         /// <summary>
         /// Hides the base Add to return the derived type, so chained Add calls keep this type.
         /// </summary>
-        public new RoomPoolBucket Add(IPixObjectPool pool, int num)
+        public new RoomPoolBucket Add(IPixObjectPool pool, int weight)
         {
-            base.Add(pool, num);
+            base.Add(pool, weight);
             return this;
         }
     }

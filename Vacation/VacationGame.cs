@@ -34,7 +34,7 @@ namespace Vacation
             // true.
             RequireReadableImages = true;
             // The font for the game
-            int smallFontSize = AddScaledFont("MainFont", 0.5f);
+            int mainFontSize = AddScaledFont("MainFont", 0.5f);
             DefaultFont = GetFont("MainFont");
             // Small font used for score characthers
             int scoreFontSize = AddScaledFont("ScoreFont", 0.4f);
